@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MeridianHolder : ScriptableObject
+{
+    [UnityEngine.SerializeField]
+    public List<MeridianData> meridianDatas;
+}
