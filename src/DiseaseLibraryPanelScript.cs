@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using SimpleJSON;
 
 /// <summary>
 /// Library front page with three grids of categories: by body part, organ and system.

@@ -1,4 +1,4 @@
-using DataBaseManager;
+using static DataBaseManager;
 using UIFramework;
 using UnityEngine;
 

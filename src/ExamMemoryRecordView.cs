@@ -1,4 +1,4 @@
-using DataBaseManager;
+using static DataBaseManager;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;

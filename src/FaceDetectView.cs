@@ -1,4 +1,3 @@
-using MyDefine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,9 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.IO;
 using UIFramework;
-using PureMVC.Interfaces;
 using DG.Tweening;
-using naonao;
 
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using LitJson;
-using ICSharpCode.SharpZipLib.Zip;
-using DG.Tweening.Plugins.Options;
 using UIFramework;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
-using PayEntity;
+using static PayEntity;
 using UnityEngine;
 
 public class HttpPayManager : HttpBaseManager

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UIFramework;
-using InquiryEntity;
+using static InquiryEntity;
 
 /// <summary>
 /// Checks the profile and copies name, age band and sex into the patient info. It then gets a

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using UIFramework;
-using InquiryEntity;
+using static InquiryEntity;
 
 /// <summary>
 /// Lists the preliminary questions. Exactly one may be chosen before Next.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine;
-using DataBaseManager;
+using static DataBaseManager;
 
 /// <summary>
 /// 模块一： 穴位外形

@@ -1,5 +1,3 @@
-using HttpClient;
-using HttpMessageDefine;
 using System.Collections.Generic;
 using UIFramework;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataBaseManager;
+using static DataBaseManager;
 /// <summary>
 /// One answer option row; its state is shown by swapping background sprites loaded from Resources
 /// under img/exam/.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine;
 using UnityEngine.UI;
-using DataBaseManager;
+using static DataBaseManager;
 /// <summary>
 /// 通用考试模块父类
 /// </summary>

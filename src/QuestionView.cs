@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UIFramework;
-using InquiryEntity;
+using static InquiryEntity;
 
 public class QuestionView : QuestionBaseView
 {

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using HttpClient;
 using System.Collections;
 using System.Collections.Generic;
 using UIFramework;

@@ -1,5 +1,3 @@
-using HttpClient;
-using HttpMessageDefine;
 using UnityEngine;
 
 /// <summary>

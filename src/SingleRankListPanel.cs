@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DataBaseManager;
+using static DataBaseManager;
 using UnityEngine;
 using UnityEngine.UI;
 

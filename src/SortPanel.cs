@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DataBaseManager;
+using static DataBaseManager;
 public class SortPanel : MonoBehaviour
 {
     public List<itemScript> itemList;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using DG.Tweening;
 using RenderHeads.Media.AVProVideo;
-using TherapyEntity;
-using TherapyType;
+using static TherapyEntity;
+using static TherapyType;
 using UIFramework;
 using UnityEngine;
 using UnityEngine.UI;

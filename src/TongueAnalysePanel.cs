@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using InquiryEntity;
+using static InquiryEntity;
 
 public class TongueAnalysePanel : TongueAnalyseBasePanel
 {

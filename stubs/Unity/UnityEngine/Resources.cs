@@ -1,0 +1,162 @@
+// Stands in for Unity's Resources, TextAsset and ScriptableObject. Assets are read from
+// Application.dataPath + "/Resources": a TextAsset from a file of that path with any extension, a
+// ScriptableObject from <path>.json (LitJson). Art, sounds and prefabs that are not there are
+// blank placeholders (see Placeholder).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using LitJson;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        private static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type type)
+        {
+            string key = type.FullName + ":" + path;
+            if (loaded.TryGetValue(key, out Object asset) && asset != null) return asset;
+            asset = Read(path, type);
+            if (asset != null) asset.name = Path.GetFileName(path);
+            loaded[key] = asset;
+            return asset;
+        }
+
+        private static Object Read(string path, Type type)
+        {
+            string file = Path.Combine(Application.dataPath, "Resources", path);
+            string dir = Path.GetDirectoryName(file);
+            string found = Directory.Exists(dir)
+                ? Directory.GetFiles(dir, Path.GetFileName(file) + ".*").Where(f => !f.EndsWith(".meta")).OrderBy(f => f).FirstOrDefault()
+                : null;
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+                return File.Exists(file + ".json") ? (Object)JsonMapper.ToObject(File.ReadAllText(file + ".json"), type) : null;
+            if (type == typeof(TextAsset) || (type == typeof(Object) && found != null))
+                return found == null ? null : new TextAsset(File.ReadAllBytes(found));
+            if (type == typeof(Sprite)) return Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
+            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1);
+            if (type == typeof(GameObject) || type == typeof(Object)) return Placeholder.Prefab(Path.GetFileName(path));
+            return (Object)Activator.CreateInstance(type, true);
+        }
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly byte[] data;
+
+        public TextAsset(byte[] data) { this.data = data; }
+
+        public string text { get { return System.Text.Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+
+        public byte[] bytes { get { return data; } }
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
+    }
+
+    /// <summary>Blank placeholders for prefab content that is not here: a prefab is a GameObject
+    /// named after its path's last segment, carrying the component of that name if the scripts
+    /// have one; null serialized Component or GameObject fields get blank children named after the
+    /// field; a missing component or child asked of a placeholder is made blank.</summary>
+    public static class Placeholder
+    {
+        private static readonly HashSet<Type> filling = new HashSet<Type>();
+
+        internal static GameObject Prefab(string name)
+        {
+            using (EngineLoop.AssetScope())
+            {
+                var go = new GameObject(name) { placeholder = true };
+                Type type = ScriptType(name);
+                if (type != null) go.AddComponent(type);
+                return go;
+            }
+        }
+
+        /// <summary>Makes a scene root that carries the given components, as a scene file would.</summary>
+        public static GameObject Root(string name, params Type[] components)
+        {
+            var go = new GameObject(name) { placeholder = true };
+            foreach (Type t in components) go.AddComponent(t);
+            return go;
+        }
+
+        private static Type ScriptType(string name)
+        {
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type t = a.GetType(name, false);
+                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) return t;
+            }
+            return null;
+        }
+
+        internal static bool IsSerialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsDefined(typeof(NonSerializedAttribute))) return false;
+            return f.IsPublic || f.IsDefined(typeof(SerializeField));
+        }
+
+        internal static GameObject Child(Transform parent, string name, Type component)
+        {
+            GameObject child;
+            using (parent.gameObject.isAsset ? EngineLoop.AssetScope() : null)
+                child = new GameObject(name) { placeholder = true };
+            child.transform.SetParentRaw(parent);
+            EngineLoop.roots.Remove(child);
+            if (component != null && component != typeof(GameObject)) child.AddComponent(component);
+            return child;
+        }
+
+        internal static void Fill(Component c)
+        {
+            Type type = c.GetType();
+            if (type.Assembly == typeof(Component).Assembly || !filling.Add(type)) return;
+            try
+            {
+                for (Type t = type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+                {
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
+                        Type ft = f.FieldType;
+                        if (Blank(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, ft), ft));
+                        else if (ft.IsArray && Blank(ft.GetElementType()))
+                        {
+                            Array one = Array.CreateInstance(ft.GetElementType(), 1);
+                            one.SetValue(Part(Child(c.transform, f.Name, ft.GetElementType()), ft.GetElementType()), 0);
+                            f.SetValue(c, one);
+                        }
+                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Blank(ft.GetGenericArguments()[0]))
+                        {
+                            Type et = ft.GetGenericArguments()[0];
+                            var list = (System.Collections.IList)Activator.CreateInstance(ft);
+                            list.Add(Part(Child(c.transform, f.Name, et), et));
+                            f.SetValue(c, list);
+                        }
+                    }
+                }
+            }
+            finally { filling.Remove(type); }
+        }
+
+        private static bool Blank(Type t)
+        {
+            return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract);
+        }
+
+        private static object Part(GameObject child, Type t)
+        {
+            return t == typeof(GameObject) ? (object)child : child.GetComponent(t);
+        }
+    }
+}
