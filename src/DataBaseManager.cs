@@ -154,6 +154,7 @@ public sealed class DataBaseManager
             {
             lock (obj)
             {
+                if (instance == null)
                 instance = new DataBaseManager();
             }
             }

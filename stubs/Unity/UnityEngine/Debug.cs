@@ -46,7 +46,7 @@ namespace UnityEngine
                 }
                 return persistent;
             }
-            set { persistent = value; PlayerPrefs.Unload(); }
+            set { persistent = value; Directory.CreateDirectory(value); PlayerPrefs.Unload(); }
         }
 
         public static bool HasUserAuthorization(UserAuthorization mode) { return true; }
@@ -104,6 +104,12 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key)) File.WriteAllText(FilePath, JsonMapper.ToJson(Values));
+        }
+
+        public static void DeleteAll()
+        {
+            Values.Clear();
+            File.WriteAllText(FilePath, JsonMapper.ToJson(Values));
         }
 
         public static void Save() { }

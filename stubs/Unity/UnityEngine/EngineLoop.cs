@@ -41,6 +41,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in live)
                 if (Live(b) && !b.started) { b.started = true; Message(b, "Start"); }
             foreach (MonoBehaviour b in live) if (Live(b) && b.started) Message(b, "Update");
+            DG.Tweening.DOTween.Update(deltaTime);
             foreach (Coroutine c in coroutines.ToArray()) if (c.owner != null && c.Ready(false)) c.Advance();
             foreach (Invocation i in invokes.ToArray())
             {
@@ -69,6 +70,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             Errors.Clear();
+            DG.Tweening.DOTween.Clear();
             Time.time = 0;
             Time.frameCount = 0;
             SceneManagement.SceneManager.Reset();

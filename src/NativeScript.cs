@@ -1,0 +1,53 @@
+using UnityEngine;
+
+/// <summary>
+/// The phone's native side, reached through its Java class. Its later answers come back as
+/// messages to the named GameObject.
+/// </summary>
+public class NativeScript
+{
+    private static AndroidJavaClass Native
+    {
+        get { return new AndroidJavaClass("com.acupoint.app.NativeBridge"); }
+    }
+
+    public static string GetUDID()
+    {
+        return Native.CallStatic<string>("getUDID");
+    }
+
+    public static string GetChannel()
+    {
+        return Native.CallStatic<string>("getChannel");
+    }
+
+    public static bool CheckWifiProxy()
+    {
+        return Native.CallStatic<bool>("checkWifiProxy");
+    }
+
+    public static void InitTxUpload(string token, string diffTime, string loginUrl, string appId, string region, string bucket, string url)
+    {
+        Native.CallStatic("initTxUpload", token, diffTime, loginUrl, appId, region, bucket, url);
+    }
+
+    public static void ChangeUploadConfig(string token, string diffTime, string loginUrl, string url)
+    {
+        Native.CallStatic("changeUploadConfig", token, diffTime, loginUrl, url);
+    }
+
+    public static void CheckApplePay(string userId)
+    {
+        Native.CallStatic("checkApplePay", userId);
+    }
+
+    public static void SetSounderName(string name)
+    {
+        Native.CallStatic("setSounderName", name);
+    }
+
+    public static void ShowWebView(string url)
+    {
+        Native.CallStatic("showWebView", url);
+    }
+}

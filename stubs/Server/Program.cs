@@ -1,0 +1,27 @@
+// Stands in for the app's backend: starts GameServer on the port of the GAME_SERVER setting
+// (default 8780) and runs until stopped.
+//   dotnet run --project stubs/Server [-- --account PHONE:PASSWORD[:TOKEN] ...]
+// Each --account adds an account at start (there is no sign-up endpoint yet) and prints its token.
+using System;
+using System.Threading;
+
+namespace Server
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            var server = new GameServer { PrintRequests = true };
+            for (int i = 0; i + 1 < args.Length; i++)
+            {
+                if (args[i] != "--account") continue;
+                string[] parts = args[++i].Split(':');
+                Account account = server.AddAccount(parts[0], parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : null);
+                Console.WriteLine("account " + account.Phone + " token " + account.Token);
+            }
+            int port = server.Start(GameServer.SettingPort());
+            Console.WriteLine("backend stand-in listening on http://127.0.0.1:" + port);
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}
