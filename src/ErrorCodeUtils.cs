@@ -103,8 +103,8 @@ public class ErrorCodeUtils : MonoBehaviour
     public static T CreateJsonErrorResponse<T>()
     {
         // The JSON round trip fills any T whose fields match errorCode and errorMsg, e.g.
-        // errorCode 1000002.
-        string errorResponseStr = LitJson.JsonMapper.ToJson(new ResponseS2C<string>()
+        // errorCode 1000002; no result is written, so a T whose result is a number fits too.
+        string errorResponseStr = LitJson.JsonMapper.ToJson(new Response()
         {
             errorCode = CODE_JSON_ERROR,
             errorMsg = ERROR_MSG_JSON

@@ -46,6 +46,11 @@ public class NativeScript
         Native.CallStatic("setSounderName", name);
     }
 
+    public static void ShowHtml(string url)
+    {
+        Native.CallStatic("showHtml", url);
+    }
+
     public static void ShowWebView(string url)
     {
         Native.CallStatic("showWebView", url);

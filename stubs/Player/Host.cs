@@ -25,9 +25,18 @@ namespace Player
         private static readonly Assembly Game = typeof(UIType).Assembly;
         private readonly StringBuilder output = new StringBuilder();
 
-        /// <summary>Loads the "login" scene and runs until the app is idle.</summary>
+        /// <summary>The backend stand-in, when this host started it.</summary>
+        public Server.GameServer Backend { get; private set; }
+
+        /// <summary>Starts the backend stand-in on a free loopback port when the setting names
+        /// no server, loads the "login" scene and runs until the app is idle.</summary>
         public void Start()
         {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable(Server.GameServer.SERVER_SETTING)))
+            {
+                Backend = new Server.GameServer();
+                Environment.SetEnvironmentVariable(Server.GameServer.SERVER_SETTING, "http://127.0.0.1:" + Backend.Start(0));
+            }
             Application.dataPath = Path.Combine(FindRoot(), "src", "Assets");
             foreach (string scene in new[] { "login", "main" })
             {

@@ -22,6 +22,14 @@ public class ScreenStackTests
     private static readonly UIType A = new UIType("View/A/ProbeView");
     private static readonly UIType B = new UIType("View/B/ProbeView");
 
+    private static void EmptyStack()
+    {
+        Session.Start();
+        ContextManager.Instance.ClearStack();
+        UIManager.Instance.ClearUIDic();
+        ProbeView.Calls.Clear();
+    }
+
     [Fact]
     public void GuidePagesThroughThenMarksTheGuideSeenAndCloses()
     {
@@ -31,7 +39,7 @@ public class ScreenStackTests
         Assert.Contains("studyGuide", host.Execute("tree GuideView"));
         host.Execute("call GuideView GuideView.Next");
         Assert.Equal(1, PreferUtils.GetInt("show_point_study_guide"));
-        Assert.Equal("", ContextManager.Instance.GetTopContext());
+        Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
         Assert.Null(GameObject.Find("GuideView"));
     }
 
@@ -41,7 +49,7 @@ public class ScreenStackTests
         var host = Session.Start();
         host.Execute("push GuideView.GuideContext POINT_STUDY");
         host.Execute("call GuideView GuideView.OnClickReturnBtn");
-        Assert.Equal("", ContextManager.Instance.GetTopContext());
+        Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
         Assert.Equal(0, PreferUtils.GetInt("show_point_study_guide"));
     }
 
@@ -74,19 +82,18 @@ public class ScreenStackTests
     [Fact]
     public void PushPausesTheTopAndPopResumesIt()
     {
-        Session.Start();
-        ProbeView.Calls.Clear();
+        EmptyStack();
         ContextManager.Instance.Push(new BaseContext(A));
         ContextManager.Instance.Push(new BaseContext(B));
         ContextManager.Instance.Pop();
         Assert.Equal(new[] { "ProbeView enter", "ProbeView pause", "ProbeView enter", "ProbeView exit", "ProbeView resume" }, ProbeView.Calls);
-        Assert.Equal(2, GameObject.Find("Canvas").transform.childCount);
+        Assert.Equal(2, GameObject.Find("Canvas").GetComponentsInChildren<ProbeView>(true).Length);
     }
 
     [Fact]
     public void ReplacingAScreenDoesNotResumeTheOneBelow()
     {
-        Session.Start();
+        EmptyStack();
         ContextManager.Instance.Push(new BaseContext(A));
         ContextManager.Instance.Push(new BaseContext(B), false);
         Assert.True(UIManager.Instance.GetSingleUI(A).activeSelf);
@@ -100,7 +107,7 @@ public class ScreenStackTests
     [Fact]
     public void PoppingTheLastScreenEmptiesTheStack()
     {
-        Session.Start();
+        EmptyStack();
         ContextManager.Instance.Push(new BaseContext(A));
         ContextManager.Instance.Pop();
         ContextManager.Instance.Pop();
@@ -111,7 +118,7 @@ public class ScreenStackTests
     [Fact]
     public void PushingAnOpenScreenReusesItsView()
     {
-        Session.Start();
+        EmptyStack();
         ContextManager.Instance.Push(new BaseContext(A));
         GameObject view = UIManager.Instance.GetSingleUI(A);
         ContextManager.Instance.Push(new BaseContext(A));

@@ -39,5 +39,7 @@ namespace com.acupoint.app
         public static void setSounderName(string name) { sounderName = name; }
 
         public static void showWebView(string url) { Console.WriteLine("web view: " + url); }
+
+        public static void showHtml(string url) { Console.WriteLine("web view: " + url); }
     }
 }

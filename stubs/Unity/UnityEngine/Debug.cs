@@ -54,7 +54,7 @@ namespace UnityEngine
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation(); }
 
         /// <summary>Set when the app asked to quit; the host ends on it.</summary>
-        public static bool QuitRequested { get; private set; }
+        public static bool QuitRequested { get; internal set; }
 
         public static void Quit()
         {

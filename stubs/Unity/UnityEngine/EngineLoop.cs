@@ -72,6 +72,7 @@ namespace UnityEngine
             Errors.Clear();
             DG.Tweening.DOTween.Clear();
             Time.time = 0;
+            Application.QuitRequested = false;
             Time.frameCount = 0;
             SceneManagement.SceneManager.Reset();
         }
