@@ -211,6 +211,13 @@ public class LoginHelper
 
     void IntentBindBoss()
     {
+        // A phone that this login registered goes on to bind its inviter first.
+        if (isRegister)
+        {
+            isRegister = false;
+            UIManager.Instance.GetSingleUI(UIType.LoginView).GetComponent<LoginView>().ForgetOrNext(0, null);
+            return;
+        }
         IntentToMain();
     }
 

@@ -62,6 +62,11 @@ namespace Server
             return account;
         }
 
+        public void Remove(Account account)
+        {
+            accounts.Remove(account);
+        }
+
         public Account ByPhone(string phone)
         {
             return accounts.Find(a => a.Phone == phone);

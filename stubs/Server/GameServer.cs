@@ -57,6 +57,7 @@ namespace Server
         public GameServer()
         {
             AddStartEndpoints();
+            AddAccountEndpoints();
         }
 
         /// <summary>The port named by the setting, else DEFAULT_PORT.</summary>

@@ -65,11 +65,12 @@ namespace UnityEngine
 
     /// <summary>Blank placeholders for prefab content that is not here: a prefab is a GameObject
     /// named after its path's last segment, carrying the component of that name if the scripts
-    /// have one; null serialized Component or GameObject fields get blank children named after the
-    /// field; a missing component or child asked of a placeholder is made blank.</summary>
+    /// have one; null serialized Component or GameObject fields are filled as the prefab would have
+    /// wired them (see Fill); a missing component or child asked of a placeholder is made blank.</summary>
     public static class Placeholder
     {
-        private static readonly HashSet<Type> filling = new HashSet<Type>();
+        private const int MaxDepth = 6;
+        private static int depth;
 
         internal static GameObject Prefab(string name)
         {
@@ -90,12 +91,15 @@ namespace UnityEngine
             return go;
         }
 
+        /// <summary>The scripts' MonoBehaviour class of that name (its first letter either case).</summary>
         private static Type ScriptType(string name)
         {
+            if (name.Length == 0) return null;
+            string className = char.ToUpperInvariant(name[0]) + name.Substring(1);
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = a.GetType(name, false);
-                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) return t;
+                Type t = a.GetType(name, false) ?? a.GetType(className, false);
+                if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) return t;
             }
             return null;
         }
@@ -113,14 +117,22 @@ namespace UnityEngine
                 child = new GameObject(name) { placeholder = true };
             child.transform.SetParentRaw(parent);
             EngineLoop.roots.Remove(child);
-            if (component != null && component != typeof(GameObject)) child.AddComponent(component);
+            if (component == typeof(GameObject)) component = ScriptType(name);
+            if (component != null) child.AddComponent(component);
             return child;
         }
 
+        /// <summary>Fills a component's null serialized fields as a prefab would have wired them: a
+        /// field of a script type that a parent object carries points at that parent's component; a
+        /// screen (a BaseView: a prefab of its own) is never part of another prefab, so such a field
+        /// without that parent stays null; any other Component or GameObject field (or a list or
+        /// array of one) gets a blank child named after the field, carrying the script of that name
+        /// if there is one.</summary>
         internal static void Fill(Component c)
         {
             Type type = c.GetType();
-            if (type.Assembly == typeof(Component).Assembly || !filling.Add(type)) return;
+            if (type.Assembly == typeof(Component).Assembly || depth >= MaxDepth) return;
+            depth++;
             try
             {
                 for (Type t = type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
@@ -129,24 +141,50 @@ namespace UnityEngine
                     {
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
                         Type ft = f.FieldType;
-                        if (Blank(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, ft), ft));
-                        else if (ft.IsArray && Blank(ft.GetElementType()))
+                        Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                        if (Blank(ft))
                         {
-                            Array one = Array.CreateInstance(ft.GetElementType(), 1);
-                            one.SetValue(Part(Child(c.transform, f.Name, ft.GetElementType()), ft.GetElementType()), 0);
-                            f.SetValue(c, one);
+                            object part = Linked(c, ft, out bool linked);
+                            if (linked) f.SetValue(c, part);
+                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, ft), ft));
                         }
-                        else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && Blank(ft.GetGenericArguments()[0]))
+                        else if (et != null && Blank(et))
                         {
-                            Type et = ft.GetGenericArguments()[0];
-                            var list = (System.Collections.IList)Activator.CreateInstance(ft);
-                            list.Add(Part(Child(c.transform, f.Name, et), et));
-                            f.SetValue(c, list);
+                            object part = Part(Child(c.transform, f.Name, et), et);
+                            if (ft.IsArray)
+                            {
+                                Array one = Array.CreateInstance(et, 1);
+                                one.SetValue(part, 0);
+                                f.SetValue(c, one);
+                            }
+                            else
+                            {
+                                var list = (System.Collections.IList)Activator.CreateInstance(ft);
+                                list.Add(part);
+                                f.SetValue(c, list);
+                            }
                         }
                     }
                 }
             }
-            finally { filling.Remove(type); }
+            finally { depth--; }
+        }
+
+        /// <summary>The parent's component that a field of a script type points at.</summary>
+        private static object Linked(Component c, Type t, out bool linked)
+        {
+            linked = false;
+            if (!typeof(MonoBehaviour).IsAssignableFrom(t) || t.Assembly == typeof(Component).Assembly) return null;
+            for (Transform p = c.transform; p != null; p = p.parent)
+                foreach (Component other in p.gameObject.components)
+                    if (other != c && t.IsInstanceOfType(other)) { linked = true; return other; }
+            return null;
+        }
+
+        private static bool IsScreen(Type t)
+        {
+            for (; t != null; t = t.BaseType) if (t.Name == "BaseView") return true;
+            return false;
         }
 
         private static bool Blank(Type t)
