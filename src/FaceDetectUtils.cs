@@ -31,11 +31,13 @@ public class FaceDetectUtils : MonoBehaviour
     public GameObject uiPropTemp;
     public GameObject temp_points;
     public Image face;
-    public OrganType[] organSort;
+    // The prefab sets these; without it the organs show in their enum order, and with no organ
+    // models (art) each shines for showTimeMax.
+    public OrganType[] organSort = { OrganType.Shen, OrganType.Fei, OrganType.Gan, OrganType.Shengzhi, OrganType.DaChang, OrganType.XiaoChang, OrganType.Dan, OrganType.Wei, OrganType.Xin, OrganType.Pi };
     private bool ShowOrgan = false;
     private OrganGameObject currentOrganObj;
-    public GameObject[] organObjects_female;
-    public GameObject[] organObjects_male;
+    public GameObject[] organObjects_female = new GameObject[0];
+    public GameObject[] organObjects_male = new GameObject[0];
     private bool isFemale;
     public FaceDetectOrgan faceDetectOrgan;
     public FaceDetectFinish faceDetectFinish;

@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UIFramework;
 using static InquiryEntity;
+using static TableHelp;
 
 /// <summary>
 /// Checks the profile and copies name, age band and sex into the patient info. It then gets a

@@ -41,6 +41,16 @@ public class NativeScript
         Native.CallStatic("checkApplePay", userId);
     }
 
+    public static void AliPay(string orderInfo)
+    {
+        Native.CallStatic("aliPay", orderInfo);
+    }
+
+    public static void WeChatPay(string appId, string partnerId, string prepayId, string package, string nonceStr, string timeStamp, string sign)
+    {
+        Native.CallStatic("weChatPay", appId, partnerId, prepayId, package, nonceStr, timeStamp, sign);
+    }
+
     public static void SetSounderName(string name)
     {
         Native.CallStatic("setSounderName", name);
@@ -54,5 +64,32 @@ public class NativeScript
     public static void ShowWebView(string url)
     {
         Native.CallStatic("showWebView", url);
+    }
+
+    /// <summary>
+    /// Uploads the file at path into the picture bucket's folder road. The answer, the stored
+    /// file's name, goes to the method that the tag names (face, tongue, faceCut, face_child, ...).
+    /// </summary>
+    public static void UploadDiffPic(string road, string path, string tag)
+    {
+        Native.CallStatic("uploadDiffPic", road, path, tag);
+    }
+
+    /// <summary>
+    /// Text to speech: the doctor speaks the text (the combined video).
+    /// </summary>
+    public static void StartCompose(string text)
+    {
+        Native.CallStatic("startCompose", text);
+    }
+
+    public static void StopCombineVideo()
+    {
+        Native.CallStatic("stopCombineVideo");
+    }
+
+    public static void PlayCombineVideo()
+    {
+        Native.CallStatic("playCombineVideo");
     }
 }

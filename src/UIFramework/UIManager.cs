@@ -18,7 +18,9 @@ namespace UIFramework
                 GameObject canvas = GameObject.Find("Canvas");
                 if (canvas == null)
                 {
-                    canvas = new GameObject("Canvas");
+                    // A screen-sized canvas, as the scene's.
+                    canvas = new GameObject("Canvas", typeof(RectTransform));
+                    canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
                 }
                 ui = Object.Instantiate(Resources.Load(type.Path) as GameObject, canvas.transform, false);
                 ui.name = type.Name;

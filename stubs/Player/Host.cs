@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -95,6 +96,7 @@ namespace Player
                     case "type": Type(rest); break;
                     case "call": Call(rest); break;
                     case "push": Push(rest); break;
+                    case "photo": Photo(rest); break;
                     case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return "";
                     default: return "unknown command: " + words[0];
                 }
@@ -175,6 +177,10 @@ namespace Player
         {
             string[] parts = rest.Split(' ', 3);
             string[] target = parts[1].Split('.');
+            // A manager made on its first use (by its static Instance) is made, as a first caller would.
+            if (Game.GetType(target[0])?.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static) is PropertyInfo instance
+                && typeof(Component).IsAssignableFrom(instance.PropertyType))
+                instance.GetValue(null);
             Component component = Find(parts[0]).GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == target[0])
                 ?? throw new ArgumentException(parts[0] + " has no " + target[0]);
             List<string> args = Arguments(parts.Length > 2 ? parts[2] : "");
@@ -194,6 +200,19 @@ namespace Player
             ConstructorInfo ctor = context.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == args.Count)
                 ?? throw new ArgumentException(parts[0] + " takes no " + args.Count + " arguments");
             ContextManager.Instance.Push((BaseContext)ctor.Invoke(Convert(args, ctor.GetParameters())));
+        }
+
+        /// <summary>What the camera sees from now on: the PNG picture in the file, or with no file
+        /// nothing (blank frames).</summary>
+        private static void Photo(string file)
+        {
+            Texture2D picture = null;
+            if (file.Length > 0)
+            {
+                picture = new Texture2D(2, 2);
+                if (!picture.LoadImage(File.ReadAllBytes(file))) throw new ArgumentException(file + " is no PNG picture");
+            }
+            WebCamTexture.Picture = picture;
         }
 
         /// <summary>Splits arguments: JSON values, or bare words.</summary>
@@ -221,8 +240,9 @@ namespace Player
         }
 
         /// <summary>Each argument to its parameter's type: a UIType by its field name, an enum by
-        /// its member, anything else as JSON through LitJson.</summary>
-        private static object[] Convert(List<string> args, ParameterInfo[] parameters)
+        /// its member, a callback (any word) by one that prints what it is called with, anything
+        /// else as JSON through LitJson.</summary>
+        private object[] Convert(List<string> args, ParameterInfo[] parameters)
         {
             var values = new object[args.Count];
             for (int i = 0; i < args.Count; i++)
@@ -233,6 +253,8 @@ namespace Player
                     values[i] = typeof(UIType).GetField(arg).GetValue(null);
                 else if (type.IsEnum)
                     values[i] = Enum.Parse(type, arg);
+                else if (typeof(Delegate).IsAssignableFrom(type))
+                    values[i] = Printer(type);
                 else if (type == typeof(string) && !arg.StartsWith("\""))
                     values[i] = arg;
                 else
@@ -242,6 +264,15 @@ namespace Player
                 }
             }
             return values;
+        }
+
+        /// <summary>A callback that prints the values it is called with, as JSON, on one line.</summary>
+        private Delegate Printer(System.Type type)
+        {
+            ParameterExpression[] ps = type.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+            Action<object[]> print = values => output.AppendLine(string.Join(" ", values.Select(v => v == null ? "null" : JsonText(v))));
+            Expression call = Expression.Invoke(Expression.Constant(print), Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
+            return Expression.Lambda(type, call, ps).Compile();
         }
 
         private static string JsonText(object value)

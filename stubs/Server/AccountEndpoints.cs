@@ -53,7 +53,6 @@ namespace Server
             if (registered)
             {
                 account = Accounts.Add(phone, "");
-                account.Name = "用户" + phone.Substring(Math.Max(0, phone.Length - 4));
             }
             else
             {

@@ -47,7 +47,7 @@ namespace Server
         readonly List<Account> accounts = new List<Account>();
         int nextId = 1;
 
-        /// <summary>A new account; token null means a fresh one.</summary>
+        /// <summary>A new account, named after its phone; token null means a fresh one.</summary>
         public Account Add(string phone, string password, string token = null)
         {
             var account = new Account
@@ -55,6 +55,7 @@ namespace Server
                 Id = nextId++,
                 Phone = phone,
                 Password = password,
+                Name = "用户" + phone.Substring(Math.Max(0, phone.Length - 4)),
                 Token = token ?? NewToken(),
                 CreatedMs = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
             };

@@ -58,6 +58,10 @@ namespace Server
         {
             AddStartEndpoints();
             AddAccountEndpoints();
+            AddPayEndpoints();
+            AddPictureEndpoints();
+            AddInquiryEndpoints();
+            AddZiwuEndpoints();
         }
 
         /// <summary>The port named by the setting, else DEFAULT_PORT.</summary>
@@ -97,7 +101,8 @@ namespace Server
             listener = null;
         }
 
-        /// <summary>Registers the handler of a path.</summary>
+        /// <summary>Registers the handler of a path; a path ending with '/' (a folder at the top)
+        /// takes every path below it that has no handler of its own.</summary>
         protected void Route(string path, Handler handler)
         {
             routes[path] = handler;
@@ -122,6 +127,12 @@ namespace Server
         public static Reply Fail(int code, string message)
         {
             return new Reply(200, code, message, null);
+        }
+
+        /// <summary>A file's bytes as they are, not in the errorCode/result shape.</summary>
+        public static Reply Content(byte[] data)
+        {
+            return new Reply(200, CODE_OK, "", null) { Data = data };
         }
 
         /// <summary>The requests received so far (all, or those of one path), oldest first.</summary>
@@ -167,7 +178,8 @@ namespace Server
                 {
                     received.Add(request);
                     Handler handler;
-                    if (routes.TryGetValue(request.Path, out handler))
+                    if (routes.TryGetValue(request.Path, out handler)
+                        || routes.TryGetValue(request.Path.Substring(0, request.Path.IndexOf('/', 1) + 1), out handler))
                     {
                         reply = handler(request);
                     }
@@ -184,9 +196,9 @@ namespace Server
             }
             try
             {
-                byte[] body = Encoding.UTF8.GetBytes(reply.ToJson());
+                byte[] body = reply.Data ?? Encoding.UTF8.GetBytes(reply.ToJson());
                 context.Response.StatusCode = reply.Status;
-                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentType = reply.Data != null ? "application/octet-stream" : "application/json; charset=utf-8";
                 context.Response.ContentLength64 = body.Length;
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
@@ -204,6 +216,8 @@ namespace Server
             public readonly int ErrorCode;
             public readonly string ErrorMsg;
             public readonly object Result;
+            /// <summary>Set for a file: the body sent instead of the json.</summary>
+            public byte[] Data;
 
             public Reply(int status, int errorCode, string errorMsg, object result)
             {

@@ -1,7 +1,8 @@
 // Stands in for the app's backend: starts GameServer on the port of the GAME_SERVER setting
 // (default 8780) and runs until stopped.
-//   dotnet run --project stubs/Server [-- --account PHONE:PASSWORD[:TOKEN] ...]
-// Each --account adds an account at start (there is no sign-up endpoint yet) and prints its token.
+//   dotnet run --project stubs/Server [-- --account PHONE:PASSWORD[:TOKEN] ... --picture TYPE:FILE ...]
+// Each --account adds an account at start (there is no sign-up endpoint yet) and prints its token;
+// each --picture stores a PNG file as the picture the app is shown for a type (GET_APPTENDPIC).
 using System;
 using System.Threading;
 
@@ -14,6 +15,11 @@ namespace Server
             var server = new GameServer { PrintRequests = true };
             for (int i = 0; i + 1 < args.Length; i++)
             {
+                if (args[i] == "--picture")
+                {
+                    string[] picture = args[++i].Split(':');
+                    server.SetTypePicture(picture[0], System.IO.File.ReadAllBytes(picture[1]));
+                }
                 if (args[i] != "--account") continue;
                 string[] parts = args[++i].Split(':');
                 Account account = server.AddAccount(parts[0], parts.Length > 1 ? parts[1] : "", parts.Length > 2 ? parts[2] : null);

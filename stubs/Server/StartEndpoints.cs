@@ -67,7 +67,7 @@ namespace Server
                 moneyBefore = 0,
                 moneyFreeze = 0,
                 androidCurrency = a.Currency,
-                iosCurrency = a.Currency
+                iosCurrency = 0
             });
         }
 

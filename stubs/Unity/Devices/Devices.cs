@@ -1,5 +1,5 @@
-// Stands in for Unity's devices and renderer parts: the camera feed (WebCamTexture gives blank
-// frames of its size), sound (an AudioSource plays for its clip's length), and cameras, lights,
+// Stands in for Unity's devices and renderer parts: the camera feed (WebCamTexture gives frames
+// of its size showing the picture the host put before the camera, or blank ones), sound (an AudioSource plays for its clip's length), and cameras, lights,
 // materials, renderers and colliders that only keep their values.
 using System;
 
@@ -23,6 +23,13 @@ namespace UnityEngine
             height = requestedHeight;
         }
 
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
+            : this(deviceName, requestedWidth, requestedHeight) { }
+
+        /// <summary>What the cameras see (the host's photo command), stretched over each frame;
+        /// null: nothing, blank frames.</summary>
+        public static Texture2D Picture { get; set; }
+
         public static WebCamDevice[] devices
         {
             get { return new[] { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front", isFrontFacing = true } }; }
@@ -38,7 +45,17 @@ namespace UnityEngine
 
         public void Stop() { playing = false; }
 
-        public Color[] GetPixels() { return new Texture2D(width, height).GetPixels(); }
+        public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var block = new Color[blockWidth * blockHeight];
+            if (Picture == null) return block;
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    block[j * blockWidth + i] = Picture.GetPixel((x + i) * Picture.width / width, (y + j) * Picture.height / height);
+            return block;
+        }
     }
 
     public class AudioClip : Object

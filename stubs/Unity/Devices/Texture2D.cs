@@ -51,6 +51,13 @@ namespace UnityEngine
 
         public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
 
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    pixels[(y + j) * width + x + i] = colors[j * blockWidth + i];
+        }
+
         public void SetPixels(Color[] colors)
         {
             for (int i = 0; i < pixels.Length && i < colors.Length; i++) pixels[i] = colors[i];

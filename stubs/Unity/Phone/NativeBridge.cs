@@ -1,15 +1,35 @@
 // Stands in for the phone's native side of the app (the Java class the scripts reach through
 // AndroidJavaClass): a device id kept in the app's data folder, the install channel, no wifi
-// proxy, the cloud upload settings, and a web view that prints the address it is given. Answers
-// that the native side sends later go back as UnitySendMessage, on the frame loop.
+// proxy, the cloud upload (into the backend stand-in), text to speech and a web view (both print
+// what they are given), and the payment SDKs (Alipay, WeChat Pay), which take no payment and
+// answer unpaid. Answers that the native side sends later go back as UnitySendMessage, on the
+// frame loop.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+using LitJson;
+using UnityEngine.Networking;
+using com.unity3d.player;
 
 namespace com.acupoint.app
 {
     public static class NativeBridge
     {
-        private static string uploadToken, uploadUrl, sounderName;
+        private static string uploadToken, uploadUrl, uploadBucket, sounderName, composed = "";
+        private static readonly HttpClient http = new HttpClient();
+
+        // Who waits for the answer of each upload tag: the object and its method.
+        private static readonly Dictionary<string, string[]> uploadAnswers = new Dictionary<string, string[]>
+        {
+            { "face", new[] { "PhotoView", "OnUploadHeadSuccess" } },
+            { "tongue", new[] { "PhotoView", "OnUploadTongueSuccess" } },
+            { "faceCut", new[] { "PhotoView", "OnUploadCutFaceSuccess" } },
+            { "face_child", new[] { "PhotoChildView", "OnUploadHeadSuccess" } },
+            { "tongue_child", new[] { "PhotoChildView", "OnUploadTongueSuccess" } },
+            { "face_yi", new[] { "YiDetectView", "OnUploadHeadSuccess" } }
+        };
 
         public static string getUDID()
         {
@@ -26,6 +46,7 @@ namespace com.acupoint.app
         {
             uploadToken = token;
             uploadUrl = url;
+            uploadBucket = bucket;
         }
 
         public static void changeUploadConfig(string token, string diffTime, string loginUrl, string url)
@@ -36,10 +57,63 @@ namespace com.acupoint.app
 
         public static void checkApplePay(string userId) { }
 
+        /// <summary>Alipay's SDK, handed the signed order string. Nobody pays here, so it answers the
+        /// recharge screen that the order it names was not paid.</summary>
+        public static void aliPay(string orderInfo)
+        {
+            string order = Array.Find(orderInfo.Split('&'), p => p.StartsWith("out_trade_no="));
+            PayUnpaid(order == null ? "" : order.Substring("out_trade_no=".Length));
+        }
+
+        /// <summary>WeChat's SDK, handed the signed prepay order: answers as aliPay.</summary>
+        public static void weChatPay(string appId, string partnerId, string prepayId, string package, string nonceStr, string timeStamp, string sign)
+        {
+            PayUnpaid(prepayId);
+        }
+
+        private static void PayUnpaid(string order)
+        {
+            UnityPlayer.UnitySendMessage("CurrencyView", "ApplePayFail", "订单" + order + "未支付");
+        }
+
         public static void setSounderName(string name) { sounderName = name; }
 
         public static void showWebView(string url) { Console.WriteLine("web view: " + url); }
 
         public static void showHtml(string url) { Console.WriteLine("web view: " + url); }
+
+        /// <summary>The cloud upload: the file goes into the bucket's folder road on the upload host
+        /// (the backend stand-in) under a new name, which is the answer sent to the tag's receiver
+        /// once the file is stored.</summary>
+        public static void uploadDiffPic(string road, string path, string tag)
+        {
+            string name = Guid.NewGuid().ToString("N") + Path.GetExtension(path);
+            string url = new Uri(uploadUrl).GetLeftPart(UriPartial.Authority) + "/" + uploadBucket + road + name;
+            string body = JsonMapper.ToJson(new Dictionary<string, string> { { "data", Convert.ToBase64String(File.ReadAllBytes(path)) } });
+            string[] answer = uploadAnswers[tag];
+            RequestTracker.InFlight++;
+            http.PostAsync(url, new StringContent(body)).ContinueWith(sent =>
+            {
+                bool stored = sent.Status == TaskStatus.RanToCompletion && sent.Result.IsSuccessStatusCode;
+                if (stored) UnityPlayer.UnitySendMessage(answer[0], answer[1], name);
+                UnityEngine.EngineLoop.Post(() =>
+                {
+                    RequestTracker.InFlight--;
+                    if (!stored) UnityEngine.Debug.LogWarning("upload failed: " + road + name);
+                });
+            });
+        }
+
+        /// <summary>Text to speech: the doctor's video speaks the text; here it is printed.</summary>
+        public static void startCompose(string text)
+        {
+            composed = text;
+            Console.WriteLine("speech: " + text);
+        }
+
+        public static void stopCombineVideo() { }
+
+        /// <summary>Speaks the last composed text again.</summary>
+        public static void playCombineVideo() { Console.WriteLine("speech: " + composed); }
     }
 }

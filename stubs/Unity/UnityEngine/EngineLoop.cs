@@ -1,6 +1,6 @@
-// Stands in for Unity's player loop: the host calls Step once a frame; it runs Start, Update,
-// coroutines, Invoke, LateUpdate, end-of-frame coroutines, then the destructions that are due.
-// Everything runs on the host's thread.
+// Stands in for Unity's player loop: the host calls Step once a frame; it runs the messages posted
+// from other threads, Start, Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines, then
+// the destructions that are due. Everything runs on the host's thread.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,6 +15,7 @@ namespace UnityEngine
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         private static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        private static readonly System.Collections.Concurrent.ConcurrentQueue<Action> posted = new System.Collections.Concurrent.ConcurrentQueue<Action>();
         [ThreadStatic] internal static bool MakingAsset;
 
         /// <summary>Exceptions that scripts threw into the loop, as Unity logs them.</summary>
@@ -36,6 +37,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             Time.frameCount++;
             SceneManagement.SceneManager.LoadPending();
+            while (posted.TryDequeue(out Action post)) post();
 
             MonoBehaviour[] live = Behaviours();
             foreach (MonoBehaviour b in live)
@@ -70,6 +72,7 @@ namespace UnityEngine
             invokes.Clear();
             destroys.Clear();
             Errors.Clear();
+            posted.Clear();
             DG.Tweening.DOTween.Clear();
             Time.time = 0;
             Application.QuitRequested = false;
@@ -88,6 +91,10 @@ namespace UnityEngine
             foreach (GameObject root in roots.ToArray()) found.AddRange(root.GetComponentsInChildren<MonoBehaviour>());
             return found.ToArray();
         }
+
+        /// <summary>Queues work from any thread (the phone's answers) to run on the frame loop at the
+        /// start of the next frame.</summary>
+        public static void Post(Action action) { posted.Enqueue(action); }
 
         internal static void ScheduleDestroy(Object obj, float delay)
         {

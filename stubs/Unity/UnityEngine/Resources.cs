@@ -123,8 +123,8 @@ namespace UnityEngine
         }
 
         /// <summary>Fills a component's null serialized fields as a prefab would have wired them: a
-        /// field of a script type that a parent object carries points at that parent's component; a
-        /// screen (a BaseView: a prefab of its own) is never part of another prefab, so such a field
+        /// field of a script type that a parent object carries points at that parent's component (or
+        /// at the one a parent's own field of that type holds: a sibling panel); a screen (a BaseView: a prefab of its own) is never part of another prefab, so such a field
         /// without that parent stays null; any other Component or GameObject field (or a list or
         /// array of one) gets a blank child named after the field, carrying the script of that name
         /// if there is one.</summary>
@@ -170,7 +170,9 @@ namespace UnityEngine
             finally { depth--; }
         }
 
-        /// <summary>The parent's component that a field of a script type points at.</summary>
+        /// <summary>The component that a field of a script type points at: the parent's, or else the
+        /// one a parent's own field of that type holds (a panel wired to its sibling panel), made
+        /// there first if that field is still empty.</summary>
         private static object Linked(Component c, Type t, out bool linked)
         {
             linked = false;
@@ -178,6 +180,16 @@ namespace UnityEngine
             for (Transform p = c.transform; p != null; p = p.parent)
                 foreach (Component other in p.gameObject.components)
                     if (other != c && t.IsInstanceOfType(other)) { linked = true; return other; }
+            if (IsScreen(t)) return null;
+            for (Transform p = c.transform.parent; p != null; p = p.parent)
+                foreach (Component other in p.gameObject.components)
+                    foreach (FieldInfo f in other.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                    {
+                        if (f.FieldType != t || !IsSerialized(f)) continue;
+                        if (f.GetValue(other) == null) f.SetValue(other, Part(Child(other.transform, f.Name, t), t));
+                        linked = true;
+                        return f.GetValue(other);
+                    }
             return null;
         }
 
