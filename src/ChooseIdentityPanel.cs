@@ -27,7 +27,7 @@ public class ChooseIdentityPanel : MonoBehaviour
             identityType = info.type;
         }
         // Example: type 2 selects position 1. With no record and no earlier pick, identityType is
-        // 0, giving position -1.
+        // 0, giving position -1: nothing selected.
         selectGroup.SetCurPos(identityType - 1);
     }
 

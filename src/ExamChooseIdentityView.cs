@@ -177,6 +177,6 @@ public class ExamChooseIdentityView : BaseView
         // identityType.
         object[] values = {schoolId, identityType};
         int[] columns = {0, 1};
-        DataBaseManager.DataBaseManager.Instance.UpdateExamUserRecord(values, columns);
+        DataBaseManager.Instance.UpdateExamUserRecord(values, columns);
     }
 }

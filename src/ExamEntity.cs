@@ -5,6 +5,14 @@ using System.Collections.Generic;
 /// </summary>
 public class ExamEntity
 {
+    /// <summary>
+    /// A question's type as the question table gives it: judgment picks one option, choice any.
+    /// </summary>
+    public enum QuestType
+    {
+        judgment = 1,
+        choice = 2,
+    }
 
     public class QuestionInfo
     {

@@ -301,6 +301,15 @@ public class ExamQuesView : BaseView
 
     }
 
+    // 销毁选项列表
+    public void DestoryChild(UnityEngine.GameObject content)
+    {
+        for (int i = 0; i < content.transform.childCount; i++)
+        {
+            Destroy(content.transform.GetChild(i).gameObject);
+        }
+    }
+
     //获取当前题目Index
     public int GetCurQuesIndex()
     {

@@ -51,6 +51,23 @@ public class NativeScript
         Native.CallStatic("weChatPay", appId, partnerId, prepayId, package, nonceStr, timeStamp, sign);
     }
 
+    /// <summary>
+    /// Asks for the phone's permission of that kind (2: the microphone).
+    /// </summary>
+    public static void CheckAuthInfo(string type)
+    {
+        Native.CallStatic("checkAuthInfo", type);
+    }
+
+    /// <summary>
+    /// Starts the speech recogniser; what it hears goes to the recording panel's HandleResult, a
+    /// failure to its RecordError.
+    /// </summary>
+    public static void StartRecord()
+    {
+        Native.CallStatic("startRecord");
+    }
+
     public static void SetSounderName(string name)
     {
         Native.CallStatic("setSounderName", name);
@@ -81,6 +98,20 @@ public class NativeScript
     public static void StartCompose(string text)
     {
         Native.CallStatic("startCompose", text);
+    }
+
+    /// <summary>
+    /// Starts the position sensor and the location: the phone's place ("province#city#district")
+    /// goes to the Yi screen's GetCurLocation.
+    /// </summary>
+    public static void StartPositionAngle()
+    {
+        Native.CallStatic("startPositionAngle");
+    }
+
+    public static void StopPositionAngle()
+    {
+        Native.CallStatic("stopPositionAngle");
     }
 
     public static void StopCombineVideo()

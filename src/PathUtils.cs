@@ -20,6 +20,14 @@ public class PathUtils
     }
 
     /// <summary>
+    /// The page of a Yi (BaZi) report, where it is paid for and read.
+    /// </summary>
+    public static string GetYiReportPayPath(int id)
+    {
+        return HttpUtils.IP + "/report/yi/pay.html?id=" + id;
+    }
+
+    /// <summary>
     /// A folder of the picture bucket, for the phone's upload: pictures are kept under "/img".
     /// </summary>
     public static string GetImageBucketPath(string path)

@@ -51,7 +51,7 @@ public class SelectGroupScript : MonoBehaviour
 
 	public void SetCurPos(int temp){
 		pos = temp;
-		selectItems[pos].SetSelect(true);
+		if (pos != -1) selectItems[pos].SetSelect(true);
 	}
 
 	public int GetSelectPosition(){

@@ -47,10 +47,10 @@ public class VideoView : BaseView
         switch (videoInfo.videoType)
         {
             case MediaEntity.VideoType.POINT:
-                DownloadVideo.Instance.DisplayVideo(videoInfo, mediaPlayer, "http://video.example/v1/");
+                DownloadVideo.Instance.DisplayVideo(videoInfo, mediaPlayer, HttpUtils.IP + "/video/v1/");
                 break;
             case MediaEntity.VideoType.CHILD:
-                DownloadVideo.Instance.DisplayVideo(videoInfo, mediaPlayer, "http://video.example/v3/");
+                DownloadVideo.Instance.DisplayVideo(videoInfo, mediaPlayer, HttpUtils.IP + "/video/v3/");
                 break;
         }
     }

@@ -450,9 +450,7 @@ public class YiInquiryView : BaseView
     {
         HttpClientManager.Instance.RequestWeather(sheng, shi, qu, delegate (Weather result)
         {
-            // The face-analysis path through StartConstellation also starts AfterYiFaceDetectOver.
             HandleWeather(result);
-            StartCoroutine(AfterYiFaceDetectOver());
         }, delegate (int errorCode, string errorMsg)
     {
         UIMsgDialog.Display(UIMsgDialog.Type.Fail, errorMsg);

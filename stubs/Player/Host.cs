@@ -97,6 +97,7 @@ namespace Player
                     case "call": Call(rest); break;
                     case "push": Push(rest); break;
                     case "photo": Photo(rest); break;
+                    case "say": com.acupoint.app.NativeBridge.Hear(rest); break;
                     case "wait": Wait(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)); return "";
                     default: return "unknown command: " + words[0];
                 }

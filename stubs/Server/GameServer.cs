@@ -62,6 +62,9 @@ namespace Server
             AddPictureEndpoints();
             AddInquiryEndpoints();
             AddZiwuEndpoints();
+            AddYiEndpoints();
+            AddExamEndpoints();
+            AddRobotEndpoints();
         }
 
         /// <summary>The port named by the setting, else DEFAULT_PORT.</summary>

@@ -73,21 +73,7 @@ namespace Server
 
         Reply ExamUserRecord(Request r, Account a)
         {
-            return Ok(new
-            {
-                accountId = a.Id,
-                name = a.Name,
-                picture = a.Icon,
-                time = a.CreatedMs,
-                schoolId = 0,
-                unitName = "",
-                type = 0,
-                score = 0,
-                levelId = 0,
-                levelName = "",
-                rank = 0,
-                pointNum = 0
-            });
+            return Ok(ExamUserInfo(a));
         }
 
         // Admin calls: what a test does as the backend's operator.

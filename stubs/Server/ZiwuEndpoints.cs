@@ -43,13 +43,8 @@ namespace Server
             // One hour ahead, so that 23 h already counts as the 子 period of the next day.
             DateTime t = DateTimeOffset.FromUnixTimeMilliseconds(NowMs()).UtcDateTime.AddHours(8 + 1);
             int branch = t.Hour / 2;
-            int day = (int)((t.Date - new DateTime(1949, 10, 1)).TotalDays % 60 + 60) % 60;   // a 甲子 day
-            int year = t.Month < 2 || (t.Month == 2 && t.Day < MonthOpens[1]) ? t.Year - 1 : t.Year;
-            int yearIndex = ((year - 4) % 60 + 60) % 60;                                       // 1984 was 甲子
-            int month = (t.Day < MonthOpens[t.Month - 1] ? t.Month - 1 : t.Month) % 12;        // its branch
-            int monthStem = (yearIndex % 5 * 2 + 2 + (month + 10) % 12) % 10;                  // from 寅
-            int hourStem = (day % 5 * 2 + branch) % 10;
-            string hour = Stems[hourStem] + "" + Branches[branch];
+            string[] pillars = Pillars(t);
+            string hour = pillars[3];
             string[] row = ZiwuTable[branch];
             return Ok(new
             {
@@ -60,10 +55,24 @@ namespace Server
                 wushu = row[4],
                 meridian_id = row[0],
                 jingluo = row[1],
-                ganzhijishi = Stems[yearIndex % 10] + "" + Branches[yearIndex % 12] + "年 " + Stems[monthStem] + Branches[month] + "月 "
-                    + Stems[day % 10] + Branches[day % 12] + "日 " + hour + "时",
+                ganzhijishi = pillars[0] + "年 " + pillars[1] + "月 " + pillars[2] + "日 " + hour + "时",
                 point_color = row[5]
             });
+        }
+
+        /// <summary>The year, month, day and period pillars of a time that runs one hour ahead of
+        /// Beijing time (so that 23 h already counts as the 子 period of the next day).</summary>
+        static string[] Pillars(DateTime t)
+        {
+            int branch = t.Hour / 2;
+            int day = (int)((t.Date - new DateTime(1949, 10, 1)).TotalDays % 60 + 60) % 60;   // a 甲子 day
+            int year = t.Month < 2 || (t.Month == 2 && t.Day < MonthOpens[1]) ? t.Year - 1 : t.Year;
+            int yearIndex = ((year - 4) % 60 + 60) % 60;                                       // 1984 was 甲子
+            int month = (t.Day < MonthOpens[t.Month - 1] ? t.Month - 1 : t.Month) % 12;        // its branch
+            int monthStem = (yearIndex % 5 * 2 + 2 + (month + 10) % 12) % 10;                  // from 寅
+            int hourStem = (day % 5 * 2 + branch) % 10;
+            return new[] { Stems[yearIndex % 10] + "" + Branches[yearIndex % 12], Stems[monthStem] + "" + Branches[month],
+                Stems[day % 10] + "" + Branches[day % 12], Stems[hourStem] + "" + Branches[branch] };
         }
     }
 }

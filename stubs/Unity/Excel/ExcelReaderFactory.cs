@@ -8,6 +8,12 @@ namespace Excel
 {
     public static class ExcelReaderFactory
     {
+        static ExcelReaderFactory()
+        {
+            // The package reads its fallback encoding (1252) from the code page provider.
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+        }
+
         public static ExcelOpenXmlReader CreateOpenXmlReader(Stream fileStream)
         {
             return new ExcelOpenXmlReader(ExcelDataReader.ExcelReaderFactory.CreateOpenXmlReader(fileStream));

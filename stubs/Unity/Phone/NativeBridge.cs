@@ -1,7 +1,7 @@
 // Stands in for the phone's native side of the app (the Java class the scripts reach through
 // AndroidJavaClass): a device id kept in the app's data folder, the install channel, no wifi
 // proxy, the cloud upload (into the backend stand-in), text to speech and a web view (both print
-// what they are given), and the payment SDKs (Alipay, WeChat Pay), which take no payment and
+// what they are given), the location (no compass), and the payment SDKs (Alipay, WeChat Pay), which take no payment and
 // answer unpaid. Answers that the native side sends later go back as UnitySendMessage, on the
 // frame loop.
 using System;
@@ -28,7 +28,7 @@ namespace com.acupoint.app
             { "faceCut", new[] { "PhotoView", "OnUploadCutFaceSuccess" } },
             { "face_child", new[] { "PhotoChildView", "OnUploadHeadSuccess" } },
             { "tongue_child", new[] { "PhotoChildView", "OnUploadTongueSuccess" } },
-            { "face_yi", new[] { "YiDetectView", "OnUploadHeadSuccess" } }
+            { "face_yi", new[] { "yiDetectView", "OnUploadHeadSuccess" } }
         };
 
         public static string getUDID()
@@ -111,7 +111,39 @@ namespace com.acupoint.app
             Console.WriteLine("speech: " + text);
         }
 
+        /// <summary>The position sensor and the location: this machine has no compass, so no heading
+        /// comes; the phone's place (the setting GAME_LOCATION, "province#city#district", else
+        /// Guangzhou's Tianhe district) goes to the Yi screen.</summary>
+        public static void startPositionAngle()
+        {
+            UnityPlayer.UnitySendMessage("YiInquiryView", "GetCurLocation", Environment.GetEnvironmentVariable("GAME_LOCATION") ?? "广东省#广州市#天河区");
+        }
+
+        public static void stopPositionAngle() { }
+
         public static void stopCombineVideo() { }
+
+        private static bool listening;
+
+        /// <summary>The microphone's permission: granted on this phone.</summary>
+        public static void checkAuthInfo(string type) { }
+
+        /// <summary>The speech recogniser starts listening and tells the recording panel (object
+        /// "recordUI") so.</summary>
+        public static void startRecord()
+        {
+            listening = true;
+            UnityPlayer.UnitySendMessage("recordUI", "StartRecord", "");
+        }
+
+        /// <summary>The speech recogniser hears text (the host's `say`): while it listens, the
+        /// recording panel gets the text, or an error when nothing was heard.</summary>
+        public static void Hear(string text)
+        {
+            if (!listening) { Console.WriteLine("(not listening)"); return; }
+            listening = false;
+            UnityPlayer.UnitySendMessage("recordUI", text.Length == 0 ? "RecordError" : "HandleResult", text);
+        }
 
         /// <summary>Speaks the last composed text again.</summary>
         public static void playCombineVideo() { Console.WriteLine("speech: " + composed); }

@@ -8,6 +8,8 @@ namespace UnityEngine.Events
 
     public delegate void UnityAction<T0>(T0 arg0);
 
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
     public abstract class UnityEventBase { }
 
     public class UnityEvent : UnityEventBase
@@ -39,6 +41,20 @@ namespace UnityEngine.Events
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
+        }
+    }
+
+    public class UnityEvent<T0, T1, T2> : UnityEventBase
+    {
+        private readonly List<UnityAction<T0, T1, T2>> listeners = new List<UnityAction<T0, T1, T2>>();
+
+        public void AddListener(UnityAction<T0, T1, T2> call) { listeners.Add(call); }
+
+        public void RemoveListener(UnityAction<T0, T1, T2> call) { listeners.Remove(call); }
+
+        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
+        {
+            foreach (UnityAction<T0, T1, T2> a in listeners.ToArray()) a(arg0, arg1, arg2);
         }
     }
 }

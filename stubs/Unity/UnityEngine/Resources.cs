@@ -127,7 +127,7 @@ namespace UnityEngine
         /// at the one a parent's own field of that type holds: a sibling panel); a screen (a BaseView: a prefab of its own) is never part of another prefab, so such a field
         /// without that parent stays null; any other Component or GameObject field (or a list or
         /// array of one) gets a blank child named after the field, carrying the script of that name
-        /// if there is one.</summary>
+        /// if there is one; an array the script sized itself gets a blank child per empty slot.</summary>
         internal static void Fill(Component c)
         {
             Type type = c.GetType();
@@ -139,14 +139,21 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
-                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) != null) continue;
+                        if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
                         Type ft = f.FieldType;
+                        if (f.GetValue(c) is Array sized && Blank(ft.GetElementType()))
+                        {
+                            for (int i = 0; i < sized.Length; i++)
+                                if (sized.GetValue(i) == null) sized.SetValue(Part(Child(c.transform, f.Name + i, ft.GetElementType()), ft.GetElementType()), i);
+                            continue;
+                        }
+                        if (f.GetValue(c) != null) continue;
                         Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                         if (Blank(ft))
                         {
                             object part = Linked(c, ft, out bool linked);
                             if (linked) f.SetValue(c, part);
-                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, ft), ft));
+                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, Carried(type, ft)), ft));
                         }
                         else if (et != null && Blank(et))
                         {
@@ -170,6 +177,17 @@ namespace UnityEngine
             finally { depth--; }
         }
 
+        /// <summary>The script a blank part carries: the field's type, or for a script class that
+        /// others derive from, its one subclass that no other field of the component is typed as
+        /// (a screen with a model part and "the other" part holds that other one).</summary>
+        private static Type Carried(Type owner, Type t)
+        {
+            if (!typeof(MonoBehaviour).IsAssignableFrom(t) || t.Assembly == typeof(Component).Assembly) return t;
+            var taken = owner.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.FieldType).ToList();
+            Type[] others = t.Assembly.GetTypes().Where(s => s.IsSubclassOf(t) && !s.IsAbstract && !taken.Contains(s)).ToArray();
+            return others.Length == 1 ? others[0] : t;
+        }
+
         /// <summary>The component that a field of a script type points at: the parent's, or else the
         /// one a parent's own field of that type holds (a panel wired to its sibling panel), made
         /// there first if that field is still empty.</summary>
@@ -186,7 +204,7 @@ namespace UnityEngine
                     foreach (FieldInfo f in other.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     {
                         if (f.FieldType != t || !IsSerialized(f)) continue;
-                        if (f.GetValue(other) == null) f.SetValue(other, Part(Child(other.transform, f.Name, t), t));
+                        if (f.GetValue(other) == null) f.SetValue(other, Part(Child(other.transform, f.Name, Carried(other.GetType(), t)), t));
                         linked = true;
                         return f.GetValue(other);
                     }
