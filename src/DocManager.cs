@@ -19,4 +19,19 @@ public class DocManager : PXSingleton<DocManager>
             fail();
         }
     }
+
+    /// <summary>
+    /// The child massage runs on its tables (common groups, topics, steps): ready when all are there.
+    /// </summary>
+    public void CheckChildDoc(Action success, Action fail)
+    {
+        if (Array.TrueForAll(new[] { "Table/CommonMassage", "Table/MassageBase", "Table/MassageDetail" }, doc => UnityEngine.Resources.Load<UnityEngine.TextAsset>(doc) != null))
+        {
+            success();
+        }
+        else
+        {
+            fail();
+        }
+    }
 }

@@ -25,10 +25,23 @@ public class InquiryHelper
 
     private static void StartInquiry(InquiryType type, int sickId)
     {
+        ContextManager.Instance.Push(new InquiryInfoView.InquiryInfoContext(NewInquiry(type, sickId)));
+    }
+
+    /// <summary>
+    /// The child inquiry asks the child's sex and age instead of reading the user's profile.
+    /// </summary>
+    public static void StartChildIllnessInquiry(int id)
+    {
+        ContextManager.Instance.Push(new EnterInfoChildView.EnterInfoChildContext(NewInquiry(InquiryType.ILLNESS, id)));
+    }
+
+    private static InquiryInfo NewInquiry(InquiryType type, int sickId)
+    {
         InquiryInfo inquiryInfo = new InquiryInfo();
         inquiryInfo.inquiryType = type;
         inquiryInfo.sickId = sickId;
-        ContextManager.Instance.Push(new InquiryInfoView.InquiryInfoContext(inquiryInfo));
+        return inquiryInfo;
     }
 
     /// <summary>
@@ -46,13 +59,27 @@ public class InquiryHelper
 
     public static void StartTakePhoto(InquiryInfo inquiryInfo)
     {
-        ContextManager.Instance.Pop(false);
-        ContextManager.Instance.Push(new PhotoView.PhotoContext(inquiryInfo));
+        NextStep(new PhotoView.PhotoContext(inquiryInfo));
     }
 
     public static void FinishTakePhoto(InquiryInfo inquiryInfo)
     {
+        NextStep(new QuestionView.QuestionContext(inquiryInfo));
+    }
+
+    public static void StartChildTakePhoto(InquiryInfo inquiryInfo)
+    {
+        NextStep(new PhotoChildView.PhotoChildContext(inquiryInfo));
+    }
+
+    public static void FinishChildTakePhoto(InquiryInfo inquiryInfo)
+    {
+        NextStep(new QuestionChildView.QuestionChildContext(inquiryInfo));
+    }
+
+    private static void NextStep(BaseContext context)
+    {
         ContextManager.Instance.Pop(false);
-        ContextManager.Instance.Push(new QuestionView.QuestionContext(inquiryInfo));
+        ContextManager.Instance.Push(context);
     }
 }

@@ -20,6 +20,14 @@ public class PathUtils
     }
 
     /// <summary>
+    /// The page of a child's health report, where it is paid for and read.
+    /// </summary>
+    public static string GetChildReportPayPath(long id)
+    {
+        return HttpUtils.IP + "/report/child/pay.html?id=" + id;
+    }
+
+    /// <summary>
     /// The page of a Yi (BaZi) report, where it is paid for and read.
     /// </summary>
     public static string GetYiReportPayPath(int id)

@@ -65,6 +65,8 @@ namespace Server
             AddYiEndpoints();
             AddExamEndpoints();
             AddRobotEndpoints();
+            AddRecordEndpoints();
+            AddMessageEndpoints();
         }
 
         /// <summary>The port named by the setting, else DEFAULT_PORT.</summary>

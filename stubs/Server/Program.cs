@@ -2,7 +2,9 @@
 // (default 8780) and runs until stopped.
 //   dotnet run --project stubs/Server [-- --account PHONE:PASSWORD[:TOKEN] ... --picture TYPE:FILE ...]
 // Each --account adds an account at start (there is no sign-up endpoint yet) and prints its token;
-// each --picture stores a PNG file as the picture the app is shown for a type (GET_APPTENDPIC).
+// each --picture stores a PNG file as the picture the app is shown for a type (GET_APPTENDPIC);
+// each --message PHONE:TITLE:CONTENT sends a message to an account added before it, and each
+// --advert TYPE:NAME:INTRO:FILE puts up an advert with a PNG picture.
 using System;
 using System.Threading;
 
@@ -19,6 +21,16 @@ namespace Server
                 {
                     string[] picture = args[++i].Split(':');
                     server.SetTypePicture(picture[0], System.IO.File.ReadAllBytes(picture[1]));
+                }
+                if (args[i] == "--message")
+                {
+                    string[] message = args[++i].Split(':', 3);
+                    server.AddMessage(server.Accounts.ByPhone(message[0]), message[1], message[2]);
+                }
+                if (args[i] == "--advert")
+                {
+                    string[] advert = args[++i].Split(':', 4);
+                    server.AddAdvert(advert[0], advert[1], advert[2], System.IO.File.ReadAllBytes(advert[3]));
                 }
                 if (args[i] != "--account") continue;
                 string[] parts = args[++i].Split(':');

@@ -27,6 +27,7 @@ namespace Server
 
         /// <summary>The readings submitted, as the app's TgdzSubmitResult reads them.</summary>
         public readonly List<Dictionary<string, object>> YiReadings = new List<Dictionary<string, object>>();
+        int lastYiId;
 
         void AddYiEndpoints()
         {
@@ -126,7 +127,7 @@ namespace Server
             int strong = Array.IndexOf(counts, counts.Max()), weak = Array.IndexOf(counts, counts.Min());
             var reading = new Dictionary<string, object>
             {
-                ["id"] = YiReadings.Count + 1,
+                ["id"] = ++lastYiId,
                 ["status"] = 0,
                 ["baZiList"] = pillars,
                 ["shengxiao"] = Animals[Branches.IndexOf(pillars[0][1])] + "",

@@ -13,7 +13,7 @@ public class InquiryTests
 {
     private const string TIZHI = "{\"inquiryType\":2,\"sickId\":144}";
 
-    private static Host LoggedIn(Session s, string birthday, out Account account)
+    internal static Host LoggedIn(Session s, string birthday, out Account account)
     {
         account = s.Server.AddAccount("13900000011", "pw11", "tok-11");
         account.Birthday = birthday;
@@ -41,28 +41,11 @@ public class InquiryTests
         return host;
     }
 
-    private static void TakePhoto(Host host, string panel, Color32 color)
+    internal static void TakePhoto(Host host, string panel, Color32 color)
     {
         host.Execute("photo " + Picture(color));
         host.Execute("call " + panel + " TakePhotoPanel.OnClickTakePhotoBtn");
         host.Execute("call " + panel + " TakePhotoPanel.OnClickChooseBtn");
-    }
-
-    [Fact]
-    public void ProfileFieldsAreSavedOnTheServerAndKept()
-    {
-        var s = new Session();
-        Host host = LoggedIn(s, "", out Account account);
-        host.Execute("push RoleDetailView.RoleDetailContext");
-        host.Execute("call RoleDetailView RoleDetailView.OnClickSexBtn");
-        host.Execute("call sexChoosePanel SexChoosePanel.ClickChooseBtn 1");
-        host.Execute("call sexChoosePanel SexChoosePanel.ClickOkBtn");
-        host.Execute("call RoleDetailView RoleDetailView.ModifyAge 1990-5-12");
-        host.Execute("call RoleDetailView RoleDetailView.ModifyCity 广东省-广州市-天河区");
-        Assert.Equal((1, "1990-5-12", "广东省-广州市-天河区"), (account.Sex, account.Birthday, account.Address));
-        UserInfo user = UserManager.Instance.userInfo;
-        Assert.Equal((1, "1990-5-12", "广东省-广州市-天河区"), (user.sex, user.birthday, user.address));
-        Assert.Contains("[Text \"女\"]", host.Execute("tree RoleDetailView/sexText"));
     }
 
     [Fact]

@@ -28,6 +28,19 @@ namespace NSUListView
                 rows.Add(row);
             }
         }
+
+        /// <summary>Scrolls so that the row of that index comes first in view: the content moves up
+        /// by the heights of the rows above it.</summary>
+        public void ChangePos(int index)
+        {
+            float y = 0;
+            for (int i = 0; i < index && i < rows.Count; i++)
+            {
+                var rect = rows[i].GetComponent<RectTransform>();
+                if (rect != null) y += rect.sizeDelta.y;
+            }
+            GetContent().localPosition = new Vector3(GetContent().localPosition.x, y, 0);
+        }
     }
 
     public abstract class IUListItemView : MonoBehaviour
