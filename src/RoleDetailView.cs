@@ -22,11 +22,13 @@ public class RoleDetailView : BaseView
     public Text cityText;
     public Text sexText;
     public SexChoosePanel sexChoosePanel;
+    public PickerView pickerView;
 
     public override void OnEnter(BaseContext context)
     {
         base.OnEnter(context);
         sexChoosePanel.gameObject.SetActive(false);
+        pickerView.gameObject.SetActive(false);
         ShowInfo();
     }
 
@@ -49,6 +51,16 @@ public class RoleDetailView : BaseView
     public void OnClickSexBtn()
     {
         sexChoosePanel.Show(UserManager.Instance.userInfo.sex);
+    }
+
+    public void OnClickBirthdayBtn()
+    {
+        pickerView.ShowYear(UserManager.Instance.userInfo.birthday, false);
+    }
+
+    public void OnClickCityBtn()
+    {
+        pickerView.ShowCity();
     }
 
     public void ModifyAge(string birthday)

@@ -194,7 +194,7 @@ public class TherapyProcessBaseView : BaseView
 
                 therapyCDPanel.Show();
 
-                AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", "http://video.therapy-media.example/Therapy/" + therapyDatas[posIndex].therapy_img,
+                AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", HttpUtils.IP + "/video/Therapy/" + therapyDatas[posIndex].therapy_img,
                                methodImg, null, null);
 
                 // Slides the content up to reveal the method panel. The next state starts only
@@ -244,7 +244,7 @@ public class TherapyProcessBaseView : BaseView
 
                 therapyCDPanel.Show();
 
-                methodMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, "http://video.therapy-media.example/Therapy/" + therapyDatas[posIndex].therapy_url, false);
+                methodMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, HttpUtils.IP + "/video/Therapy/" + therapyDatas[posIndex].therapy_url, false);
 
                 content.gameObject.transform.DOLocalMoveY(650, 0.5f).OnComplete(() =>
                 {
@@ -370,24 +370,24 @@ public class TherapyProcessBaseView : BaseView
                 // types.
                 if (curMachineType == TherapyMachineType.TYPE_AIJIU)
                 {
-                    AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", "http://video.therapy-media.example/point/print/" + therapyDatas[posIndex].data_img, posImg, null, null);
+                    AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", HttpUtils.IP + "/video/point/print/" + therapyDatas[posIndex].data_img, posImg, null, null);
                 }
                 else
                 {
-                    AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", "http://video.therapy-media.example/Therapy/" + therapyDatas[posIndex].data_img, posImg, null, null);
+                    AsyncImageDownload.Instance.SetImageFromNet("PIC_THERAPY_TAG", HttpUtils.IP + "/video/Therapy/" + therapyDatas[posIndex].data_img, posImg, null, null);
                 }
             }
             else
             {
                 if (curMachineType == TherapyMachineType.TYPE_AIJIU)
                 {
-                    DebugUtils.Log("aijiu : " + "http://video.therapy-media.example/v1/" + therapyDatas[posIndex].data_url);
-                    posMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, "http://video.therapy-media.example/v1/" + therapyDatas[posIndex].data_url, false);
+                    DebugUtils.Log("aijiu : " + HttpUtils.IP + "/video/v1/" + therapyDatas[posIndex].data_url);
+                    posMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, HttpUtils.IP + "/video/v1/" + therapyDatas[posIndex].data_url, false);
                 }
                 else
                 {
-                    DebugUtils.Log("other : " + "http://video.therapy-media.example/Therapy/" + therapyDatas[posIndex].data_url);
-                    posMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, "http://video.therapy-media.example/Therapy/" + therapyDatas[posIndex].data_url, false);
+                    DebugUtils.Log("other : " + HttpUtils.IP + "/video/Therapy/" + therapyDatas[posIndex].data_url);
+                    posMediaPlayer.OpenVideoFromFile(MediaPlayer.FileLocation.AbsolutePathOrURL, HttpUtils.IP + "/video/Therapy/" + therapyDatas[posIndex].data_url, false);
                 }
             }
 

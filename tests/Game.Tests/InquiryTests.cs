@@ -22,7 +22,7 @@ public class InquiryTests
     }
 
     /// <summary>A PNG file of a patch of the colour on white, or all white.</summary>
-    private static string Picture(Color32 color)
+    internal static string Picture(Color32 color)
     {
         var picture = new Texture2D(200, 240);
         for (int y = 0; y < 240; y++)

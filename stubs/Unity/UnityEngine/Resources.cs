@@ -124,7 +124,7 @@ namespace UnityEngine
 
         /// <summary>Fills a component's null serialized fields as a prefab would have wired them: a
         /// field of a script type that a parent object carries points at that parent's component (or
-        /// at the one a parent's own field of that type holds: a sibling panel); a screen (a BaseView: a prefab of its own) is never part of another prefab, so such a field
+        /// at the one a parent's own field of that type holds: a sibling panel); a screen (a BaseView opened through a context: a prefab of its own) is never part of another prefab, so such a field
         /// without that parent stays null; any other Component or GameObject field (or a list or
         /// array of one) gets a blank child named after the field, carrying the script of that name
         /// if there is one; an array the script sized itself gets a blank child per empty slot.</summary>
@@ -211,9 +211,16 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>A BaseView that it or a subclass opens through a context of its own; a BaseView
+        /// without one (a tab of a screen) is a part of its screen's prefab.</summary>
         private static bool IsScreen(Type t)
         {
-            for (; t != null; t = t.BaseType) if (t.Name == "BaseView") return true;
+            return Is(t, "BaseView") && t.Assembly.GetTypes().Any(n => n.DeclaringType != null && t.IsAssignableFrom(n.DeclaringType) && Is(n, "BaseContext"));
+        }
+
+        private static bool Is(Type t, string baseName)
+        {
+            for (; t != null; t = t.BaseType) if (t.Name == baseName) return true;
             return false;
         }
 
