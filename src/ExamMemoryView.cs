@@ -252,7 +252,7 @@ public class ExamMemoryView : BaseView
             UILoading.Hide();
             DataBaseManager.Instance.examedAllPointList = result;
             DataBaseManager.Instance.UpdateStrangePoint();
-            RequestExamedPoint(true);
+            HandleMemoryList();
         }
         , delegate(int errorCode, string errorMsg)
         {

@@ -108,11 +108,8 @@ namespace Server
         Reply RangePoints(Request r)
         {
             string meridianId = r.Get("meridianId");
-            var meridian = meridians.FirstOrDefault(m => m.GetProperty("id").GetString() == meridianId);
-            return Ok(examPoints
-                .Where(p => meridianId == "" || (meridian.ValueKind != JsonValueKind.Undefined
-                    && meridian.GetProperty("pointData").EnumerateArray().Any(id => id.GetString() == p.GetProperty("idPoint").GetString())))
-                .Select(p => p.GetProperty("id").GetInt32())
+            return Ok(examPoints.Select(p => p.GetProperty("id").GetInt32())
+                .Where(id => meridianId == "" || MeridianExamPoints("id", meridianId).Contains(id))
                 .OrderBy(id => random.Next()).Take(RANDOM_POINTS).ToList());
         }
 
@@ -153,8 +150,7 @@ namespace Server
 
         IEnumerable<ExamRecord> Today(ExamUser user)
         {
-            DateTime today = DateTimeOffset.FromUnixTimeMilliseconds(NowMs()).LocalDateTime.Date;
-            return user.Records.Where(x => DateTimeOffset.FromUnixTimeMilliseconds(x.Time).LocalDateTime.Date == today);
+            return user.Records.Where(x => Day(x.Time) == Day(NowMs()));
         }
 
         int TodayScore(ExamUser user)
@@ -187,7 +183,7 @@ namespace Server
         object ExamUserInfo(Account a)
         {
             ExamUser user = ExamOf(a);
-            int familiar = user.Records.GroupBy(x => x.PointId).Count(g => g.Sum(x => x.CorrectNum) * 5 >= g.Sum(x => x.Num) * 4);
+            int familiar = user.Records.GroupBy(x => x.PointId).Count(g => Familiar(g));
             JsonElement[] reached = levels.Where(l => l.GetProperty("NextScore").GetInt32() <= familiar).ToArray();
             return new
             {

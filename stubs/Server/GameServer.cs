@@ -64,6 +64,7 @@ namespace Server
             AddZiwuEndpoints();
             AddYiEndpoints();
             AddExamEndpoints();
+            AddExamRankEndpoints();
             AddRobotEndpoints();
             AddRecordEndpoints();
             AddMessageEndpoints();

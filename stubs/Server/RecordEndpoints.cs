@@ -23,8 +23,7 @@ namespace Server
         /// <summary>Page "page" (from 1) of "num" items, the newest first.</summary>
         static List<T> Page<T>(IEnumerable<T> items, Request r)
         {
-            int num = int.Parse(r.Get("num"));
-            return items.Reverse().Skip((int.Parse(r.Get("page")) - 1) * num).Take(num).ToList();
+            return PageInOrder(items.Reverse(), r);
         }
 
         IEnumerable<HealthFile> HealthFilesOf(Account a)

@@ -12,16 +12,17 @@ public class ExamTests
 {
     private const string Phone = "13900000090";
 
-    private static Host LogIn(Session s, bool module = true)
+    internal static Host LogIn(Session s, bool module = true, System.Action<GameServer.ExamUser> exam = null)
     {
         s.Server.AddAccount(Phone, "pw", "tok-9");
+        exam?.Invoke(Exam(s));
         if (module) s.Server.GrantModule(Phone, ModuleManager.KEY_POINT_STUDY);
         PreferUtils.SetString("token", "tok-9");
         PreferUtils.SetInt("show_point_study_guide", 1);
         return s.Launch();
     }
 
-    private static GameServer.ExamUser Exam(Session s)
+    internal static GameServer.ExamUser Exam(Session s)
     {
         return s.Server.ExamOf(s.Server.Accounts.ByPhone(Phone));
     }
@@ -32,7 +33,7 @@ public class ExamTests
     }
 
     /// <summary>Calls the screen's method (a button) until it acts: it waits for the figure's pose.</summary>
-    private static void Press(Host host, string view, string method)
+    internal static void Press(Host host, string view, string method)
     {
         for (int i = 0; i < 20 && ContextManager.Instance.GetTopContext() == view; i++)
         {
@@ -43,7 +44,7 @@ public class ExamTests
 
     /// <summary>Picks the options of the question on screen and confirms; next (or commit on the
     /// last question) when go.</summary>
-    private static string Answer(Host host, bool go, params int[] options)
+    internal static string Answer(Host host, bool go, params int[] options)
     {
         string part = host.Execute("tree modelQuesPartView/quesInfo").Contains("模型") ? "modelQuesPartView" : "quesPartView";
         if (part == "modelQuesPartView") host.Wait(2);

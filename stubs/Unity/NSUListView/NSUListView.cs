@@ -1,6 +1,6 @@
 // Stands in for the NSUListView plug-in: a small working list. SetData makes one row per data
-// element under the content; the row template is prefab content, blank here, so each row is a
-// blank object named item0, item1, ...
+// element under the content, named item0, item1, ..., from the row template, whose row view gets
+// the element; the template is prefab content, blank here (a row is then a blank object).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,6 +9,7 @@ namespace NSUListView
     public class IUListView : MonoBehaviour
     {
         public Transform content;
+        public GameObject template;
         private readonly List<GameObject> rows = new List<GameObject>();
 
         public Transform GetContent()
@@ -23,9 +24,12 @@ namespace NSUListView
             rows.Clear();
             for (int i = 0; i < data.Count; i++)
             {
-                var row = new GameObject("item" + i);
+                GameObject row = template == null ? new GameObject() : Instantiate(template);
+                row.name = "item" + i;
                 row.transform.SetParent(GetContent(), false);
+                row.SetActive(true);
                 rows.Add(row);
+                foreach (IUListItemView view in row.GetComponents<IUListItemView>()) view.SetData(data[i]);
             }
         }
 
