@@ -87,7 +87,7 @@ public class PayTests
             s.Server.Received("/meridian/pay/transactions").Select(r => r.Get("isAdd") + " " + r.Get("page")));
     }
 
-    private static T Answer<T>(Host host, Action<HttpBaseManager.SuccessCallBack<T>, HttpBaseManager.FailCallBack> call)
+    internal static T Answer<T>(Host host, Action<HttpBaseManager.SuccessCallBack<T>, HttpBaseManager.FailCallBack> call)
     {
         T answer = default(T);
         string failed = null;
