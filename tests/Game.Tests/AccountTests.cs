@@ -111,8 +111,7 @@ public class AccountTests
     public void ALoggedOffAccountCanNoLongerLogIn()
     {
         var s = new Session();
-        s.Server.AddAccount("13711115555", "secret5", "tok-5");
-        PreferUtils.SetString("token", "tok-5");
+        s.SignedIn("13711115555", "secret5");
         Host host = s.Launch();
         host.Execute("push SetView.SetContext");
         host.Execute("call SetView SetView.OnClickLogOffBtn");

@@ -14,10 +14,9 @@ public class ExamTests
 
     internal static Host LogIn(Session s, bool module = true, System.Action<GameServer.ExamUser> exam = null)
     {
-        s.Server.AddAccount(Phone, "pw", "tok-9");
+        s.SignedIn(Phone, "pw");
         exam?.Invoke(Exam(s));
         if (module) s.Server.GrantModule(Phone, ModuleManager.KEY_POINT_STUDY);
-        PreferUtils.SetString("token", "tok-9");
         PreferUtils.SetInt("show_point_study_guide", 1);
         return s.Launch();
     }

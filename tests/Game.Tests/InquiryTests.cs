@@ -15,9 +15,8 @@ public class InquiryTests
 
     internal static Host LoggedIn(Session s, string birthday, out Account account)
     {
-        account = s.Server.AddAccount("13900000011", "pw11", "tok-11");
+        account = s.SignedIn("13900000011", "pw11");
         account.Birthday = birthday;
-        PreferUtils.SetString("token", "tok-11");
         return s.Launch();
     }
 

@@ -13,8 +13,7 @@ public class PayTests
 
     private static Host LoggedIn(Session s)
     {
-        account = s.Server.AddAccount("13800000016", "secret16", "tok-16");
-        PreferUtils.SetString("token", "tok-16");
+        account = s.SignedIn("13800000016", "secret16");
         return s.Launch();
     }
 

@@ -11,9 +11,8 @@ public class PickerTests
     private static Host AtTheProfile(Session s, string birthday, out Account account)
     {
         s.Server.ClockOffsetMs = new DateTimeOffset(2025, 6, 15, 12, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        account = s.Server.AddAccount("13900000011", "pw11", "tok-11");
+        account = s.SignedIn("13900000011", "pw11");
         account.Birthday = birthday;
-        PreferUtils.SetString("token", "tok-11");
         Host host = s.Launch();
         host.Execute("push RoleDetailView.RoleDetailContext");
         return host;

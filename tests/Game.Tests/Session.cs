@@ -27,6 +27,14 @@ public sealed class Session
         Environment.SetEnvironmentVariable(GameServer.SERVER_SETTING, "http://127.0.0.1:" + Server.Start(0));
     }
 
+    /// <summary>An account the backend knows, whose token the app saved at an earlier login.</summary>
+    public Account SignedIn(string phone, string password)
+    {
+        Account account = Server.AddAccount(phone, password, "tok-" + phone);
+        PreferUtils.SetString("token", account.Token);
+        return account;
+    }
+
     public Host Launch()
     {
         Host = new Host();

@@ -25,9 +25,8 @@ public class StartTests
     public void ASavedTokenLogsInAsThatUser()
     {
         var s = new Session();
-        s.Server.AddAccount("13800000001", "secret1", "tok-1");
+        s.SignedIn("13800000001", "secret1");
         s.Server.ClockOffsetMs = 3_600_000;
-        PreferUtils.SetString("token", "tok-1");
         s.Launch();
         Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
         Assert.Equal(UserManager.LoginType.USER_LOGIN, UserManager.Instance.loginType);
@@ -41,9 +40,8 @@ public class StartTests
     public void AnExpiredTokenOpensLoginWithQuitForbiddenAndIsCleared()
     {
         var s = new Session();
-        s.Server.AddAccount("13800000002", "secret2", "tok-2");
+        s.SignedIn("13800000002", "secret2");
         s.Server.ExpireToken("13800000002");
-        PreferUtils.SetString("token", "tok-2");
         s.Launch();
         Assert.Equal("LoginView", ContextManager.Instance.GetTopContext());
         Assert.True(UIManager.Instance.GetSingleUI(UIType.LoginView).GetComponent<LoginView>().MustLogin);
@@ -54,10 +52,9 @@ public class StartTests
     public void WithTheServerDownOkRetriesUntilItAnswers()
     {
         var s = new Session();
-        s.Server.AddAccount("13800000003", "secret3", "tok-3");
+        s.SignedIn("13800000003", "secret3");
         int port = s.Server.Port;
         s.Server.Stop();
-        PreferUtils.SetString("token", "tok-3");
         var host = s.Launch();
         Assert.Contains("[Text \"网络连接异常\"]", host.Execute("tree UIMsgDialog"));
         host.Execute("click UIMsgDialog/okBtn");

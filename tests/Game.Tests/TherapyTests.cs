@@ -87,10 +87,9 @@ public class TherapyTests
     public void TheListPagesInTheUsersHealthRecordsAndReturnOpensTheRoleInfo()
     {
         var s = new Session();
-        Account account = s.Server.AddAccount("13900000015", "pw15", "tok-15");
+        Account account = s.SignedIn("13900000015", "pw15");
         for (int i = 1; i <= 12; i++) s.Server.HealthFiles.Add(new GameServer.HealthFile { Owner = account, id = i, time = i });
         s.Server.HealthFiles.Add(new GameServer.HealthFile { Owner = s.Server.AddAccount("13900000016", "pw16"), id = 13, time = 13 });
-        PreferUtils.SetString("token", "tok-15");
         Host host = s.Launch();
         host.Execute("push TherapyListView.TherapyListContext");
         Assert.Equal(10, Rows(host, "TherapyListView"));

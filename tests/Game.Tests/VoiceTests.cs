@@ -9,8 +9,7 @@ public class VoiceTests
     public void WhatIsHeardOpensAPointTheInquiryPreQuestionsADiseaseOrTheRobotsReply()
     {
         var s = new Session();
-        s.Server.AddAccount("13900000017", "secret17", "tok-17");
-        PreferUtils.SetString("token", "tok-17");
+        s.SignedIn("13900000017", "secret17");
         var host = s.Launch();
         host.Execute("wait 8");
         string Say(string words)

@@ -13,8 +13,7 @@ public class YiTests
     private static Host AtTheBirthWheels(Session s)
     {
         s.Server.ClockOffsetMs = new DateTimeOffset(2025, 6, 15, 12, 0, 0, TimeSpan.FromHours(8)).ToUnixTimeMilliseconds() - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        s.Server.AddAccount("13900000013", "pass1313", "tok-13");
-        PreferUtils.SetString("token", "tok-13");
+        s.SignedIn("13900000013", "pass1313");
         Host host = s.Launch();
         host.Execute("push YiInquiryView.YiInquiryContext");
         host.Execute("call YiInquiryView YiInquiryView.ClickStartButton");
