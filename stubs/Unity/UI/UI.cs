@@ -73,13 +73,12 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
     }
 
-    public class Slider : Selectable
+    /// <summary>What Slider and Scrollbar share here: a value whose change is announced.</summary>
+    public class ValueSelectable : Selectable
     {
-        public class SliderEvent : UnityEvent<float> { }
-
         private float current;
 
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
+        public UnityEvent<float> onValueChanged { get; set; } = new UnityEvent<float>();
 
         public float value
         {
@@ -93,25 +92,9 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Scrollbar : Selectable
-    {
-        public class ScrollEvent : UnityEvent<float> { }
+    public class Slider : ValueSelectable { }
 
-        private float current;
-
-        public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-
-        public float value
-        {
-            get { return current; }
-            set
-            {
-                if (current == value) return;
-                current = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
+    public class Scrollbar : ValueSelectable { }
 
     public class LayoutElement : MonoBehaviour
     {
