@@ -154,7 +154,6 @@ public sealed class DataBaseManager
             {
             lock (obj)
             {
-                if (instance == null)
                 instance = new DataBaseManager();
             }
             }
