@@ -31,13 +31,11 @@ public class FaceDetectUtils : MonoBehaviour
     public GameObject uiPropTemp;
     public GameObject temp_points;
     public Image face;
-    // The prefab sets these; without it the organs show in their enum order, and with no organ
-    // models (art) each shines for showTimeMax.
-    public OrganType[] organSort = { OrganType.Shen, OrganType.Fei, OrganType.Gan, OrganType.Shengzhi, OrganType.DaChang, OrganType.XiaoChang, OrganType.Dan, OrganType.Wei, OrganType.Xin, OrganType.Pi };
+    public OrganType[] organSort;
     private bool ShowOrgan = false;
     private OrganGameObject currentOrganObj;
-    public GameObject[] organObjects_female = new GameObject[0];
-    public GameObject[] organObjects_male = new GameObject[0];
+    public GameObject[] organObjects_female;
+    public GameObject[] organObjects_male;
     private bool isFemale;
     public FaceDetectOrgan faceDetectOrgan;
     public FaceDetectFinish faceDetectFinish;

@@ -34,8 +34,6 @@ public class PhotoChildView : BaseView
 
         // The analysis panels read and write this shared inquiry through the public field.
         inquiryInfo = ((PhotoChildContext)context).inquiryInfo;
-        // What the tongue panel takes, as the prefab sets it.
-        takeTonguePhotoPanel.detectType = DetectType.TONGUE;
 
         preFacePanel.SetActive(true);
     }

@@ -34,8 +34,6 @@ public class YiDetectView : MonoBehaviour
 	public void Show()
 	{
 		base.gameObject.SetActive(value: true);
-		// What the photo panel takes, as the prefab sets it: the Yi reading's face.
-		takeHeadPhotoPanel.faceDetectType = FaceDetectType.YI;
 		faceDetectUtils = FaceYiDetectUtils.getInstance();
 		// Hide clears this callback, so a detection finish arriving later does not reach a hidden
 		// view.

@@ -39,7 +39,7 @@ public class AccountTests
         host.Execute("type inputCodePanel/code 0000");
         host.Execute("call inputCodePanel InputCodePanel.OnInputChanged");
         Assert.Contains("验证码错误", Dialog(host));
-        host.Execute("call phoneLoginPanel PhoneLoginPanel.SendCode");
+        Assert.True(host.Find("inputCodePanel").activeInHierarchy);
         host.Execute("type inputCodePanel/code " + s.Server.SentCode("13711112222"));
         host.Execute("call inputCodePanel InputCodePanel.OnInputChanged");
         Assert.Equal("BindBossView", ContextManager.Instance.GetTopContext());

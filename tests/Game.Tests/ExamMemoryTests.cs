@@ -24,18 +24,6 @@ public class ExamMemoryTests
         return Regex.Matches(tree, "\\[Text \"([^\"]*)\"\\]").Select(m => m.Groups[1].Value).Where(t => t != "").ToArray();
     }
 
-    /// <summary>The screen, its lists' rows made from the row templates of its prefab.</summary>
-    private static ExamMemoryView MemoryView()
-    {
-        var view = UIManager.Instance.GetSingleUI(UIType.ExamMemoryView).GetComponent<ExamMemoryView>();
-        foreach ((ListView list, Type row) in new[] { (view.listView, typeof(MemoryPointItem)), (view.listViewStranger, typeof(MemoryStrangerPointItem)) })
-        {
-            list.listView.template = Placeholder.Root("row", row);
-            list.listView.template.SetActive(false);
-        }
-        return view;
-    }
-
     [Fact]
     public void TheMemoryCardsListPointsTwoARowAndARowOpensItsRecord()
     {
@@ -46,7 +34,6 @@ public class ExamMemoryTests
             Record(me, 8, 2, 2);
             for (int day = 0; day < 12; day++) Record(me, 1, 1, day % 3 == 0 ? 0 : 1, day);
         });
-        MemoryView();
         host.Execute("push ExamMemoryView.ExamMemoryContext");
         Assert.Contains("已测穴位3个", host.Execute("tree ExamMemoryView/totalPoint"));
         Assert.Equal(new[] { "大椎", "0<size=28>%</size>", "1次", "合谷", "100<size=28>%</size>", "1次" }, Texts(host.Execute("tree listView/listView/item0")));
@@ -141,9 +128,8 @@ public class ExamMemoryTests
     {
         var s = new Session();
         Host host = ExamTests.LogIn(s, true, me => { Record(me, 3, 2, 1); Record(me, 8, 2, 2); Record(me, 1, 3, 0); });
-        ExamMemoryView view = MemoryView();
-        for (int i = 1; i < 3; i++) view.sortPanel.itemList.Add(Placeholder.Root("sort" + i, typeof(itemScript)).GetComponent<itemScript>());
         host.Execute("push ExamMemoryView.ExamMemoryContext");
+        var view = host.Find("ExamMemoryView").GetComponent<ExamMemoryView>();
         Func<string> order = () => string.Join(",", Enumerable.Range(0, 2).SelectMany(i => Texts(host.Execute("tree listView/listView/item" + i))).Where(t => !t.Contains("次") && !t.Contains("%")));
         Assert.Equal("大椎,合谷,百会", order());
 

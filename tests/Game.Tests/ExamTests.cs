@@ -78,6 +78,8 @@ public class ExamTests
         Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
         Assert.Equal((2, 4), (Exam(s).Type, Exam(s).SchoolId));
         Assert.Equal((2, 4), (DataBaseManager.Instance.examUserRecord.type, DataBaseManager.Instance.examUserRecord.schoolId));
+        host.Execute("push ExamChooseIdentityView.ExamChooseIdentityContext MainUIView");
+        Assert.True(host.Find("selectGroup/selectItems1").GetComponent<SelectItemScript>().IsSelect());
     }
 
     [Fact]

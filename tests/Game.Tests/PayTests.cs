@@ -61,7 +61,13 @@ public class PayTests
         Assert.Contains("moneyText [Text \"60\"]", host.Execute("tree CurrencyView"));
         host.Execute("call CurrencyView CurrencyView.OnClickRecordBtn");
         host.Execute("call CurrencyTransactionView CurrencyTransactionView.OnClickRechargeBtn");
-        Assert.Contains("item0", host.Execute("tree CurrencyTransactionView/listView/listView"));
+        Assert.Equal("订单号：PO1 充值成功 +60 blue", Row(host, 0));
+    }
+
+    private static string Row(Host host, int i)
+    {
+        var row = host.Find("CurrencyTransactionView/listView/listView/item" + i).GetComponent<CurrencyTransactionItem>();
+        return row.title.text + " " + row.status.text + " " + row.money.text + " " + (row.money.color == Color.black ? "black" : "blue");
     }
 
     [Fact]
@@ -139,15 +145,13 @@ public class PayTests
     {
         Assert.Equal(new[] { "ios", "zfb", "wx", "none" },
             new[] { IapType.APPSTORE, IapType.ALIPAY, IapType.WECHAT, (IapType)9 }.Select(IapUtils.GetIapType));
-        Session.Start();
-        var row = Placeholder.Root("row", typeof(CurrencyTransactionItem)).GetComponent<CurrencyTransactionItem>();
-        Func<int, double, string> show = (type, money) =>
-        {
-            row.SetData(new PayEntity.MoneyLog { type = type, money = money, relationId = "PO7" });
-            return row.status.text + " " + row.money.text + " " + (row.money.color == Color.black ? "black" : "blue");
-        };
-        Assert.Equal(new[] { "支付成功 -6 black", "支付成功 0 black", "充值成功 +60 blue", "充值退款 -60 black", " +5 blue" },
-            new[] { show(1, -6), show(11, 0), show(9, 60), show(10, -60), show(3, 5) });
-        Assert.Equal("订单号：PO7", row.title.text);
+        var s = new Session();
+        var host = LoggedIn(s);
+        foreach ((int type, double money) in new[] { (1, -6.0), (11, 0.0), (10, -60.0), (9, 60.0), (3, 5.0) })
+            s.Server.MoneyLogs.Add(new GameServer.MoneyLog { accountId = account.Id, type = type, money = money, relationId = "PO" + type });
+        host.Execute("push CurrencyTransactionView.CurrencyTransactionViewContext");
+        Assert.Equal(new[] { "订单号：PO10 充值退款 -60 black", "订单号：PO11 支付成功 0 black", "订单号：PO1 支付成功 -6 black" }, Enumerable.Range(0, 3).Select(i => Row(host, i)));
+        host.Execute("call CurrencyTransactionView CurrencyTransactionView.OnClickRechargeBtn");
+        Assert.Equal(new[] { "订单号：PO3  +5 blue", "订单号：PO9 充值成功 +60 blue" }, Enumerable.Range(0, 2).Select(i => Row(host, i)));
     }
 }

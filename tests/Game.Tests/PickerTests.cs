@@ -18,13 +18,14 @@ public class PickerTests
         return host;
     }
 
-    /// <summary>Drags the picker's wheel by so many entries (up: later ones).</summary>
-    private static void Drag(Host host, int steps)
+    /// <summary>Drags a wheel of the picker by so many entries (up: later ones).</summary>
+    private static void Drag(Host host, int wheel, int steps)
     {
-        host.Execute("call pickGroup/pickers DatePicker.OnBeginDrag {\"position\":{\"x\":0,\"y\":0}}");
+        string picker = "call pickGroup/pickers" + wheel + " DatePicker.";
+        host.Execute(picker + "OnBeginDrag {\"position\":{\"x\":0,\"y\":0}}");
         for (int i = 1; i <= Math.Abs(steps); i++)
-            host.Execute("call pickGroup/pickers DatePicker.OnDrag {\"position\":{\"x\":0,\"y\":" + i * Math.Sign(steps) * 80 + "}}");
-        host.Execute("call pickGroup/pickers DatePicker.OnEndDrag {\"position\":{\"x\":0,\"y\":0}}");
+            host.Execute(picker + "OnDrag {\"position\":{\"x\":0,\"y\":" + i * Math.Sign(steps) * 80 + "}}");
+        host.Execute(picker + "OnEndDrag {\"position\":{\"x\":0,\"y\":0}}");
     }
 
     [Fact]
@@ -33,19 +34,23 @@ public class PickerTests
         var s = new Session();
         Host host = AtTheProfile(s, "", out Account account);
         host.Execute("call RoleDetailView RoleDetailView.OnClickBirthdayBtn");
-        Drag(host, -3);
+        Drag(host, 0, -3);
+        Drag(host, 1, 1);
+        Drag(host, 2, 2);
         host.Execute("call pickerView PickerView.ClickOkBtn");
         host.Execute("call RoleDetailView RoleDetailView.OnClickCityBtn");
-        Drag(host, 1);
+        Drag(host, 0, 1);
+        Drag(host, 1, 1);
+        Drag(host, 2, 1);
         host.Execute("call pickerView PickerView.ClickOkBtn");
         host.Execute("call RoleDetailView RoleDetailView.OnClickSexBtn");
         host.Execute("call sexChoosePanel SexChoosePanel.ClickChooseBtn 1");
         host.Execute("call sexChoosePanel SexChoosePanel.ClickOkBtn");
-        Assert.Equal((1, "2022-6-15", "广东省-广州市-天河区"), (account.Sex, account.Birthday, account.Address));
+        Assert.Equal((1, "2022-7-3", "广东省-深圳市-福田区"), (account.Sex, account.Birthday, account.Address));
         UserInfo user = UserManager.Instance.userInfo;
-        Assert.Equal((1, "2022-6-15", "广东省-广州市-天河区"), (user.sex, user.birthday, user.address));
+        Assert.Equal((1, "2022-7-3", "广东省-深圳市-福田区"), (user.sex, user.birthday, user.address));
         string shown = host.Execute("tree RoleDetailView");
-        Assert.Contains("birthdayText [Text \"2022-6-15\"]", shown);
+        Assert.Contains("birthdayText [Text \"2022-7-3\"]", shown);
         Assert.Contains("sexText [Text \"女\"]", shown);
     }
 

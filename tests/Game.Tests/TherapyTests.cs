@@ -109,11 +109,8 @@ public class TherapyTests
     {
         var s = new Session();
         Host host = s.Launch();
-        var view = UIManager.Instance.GetSingleUI(UIType.TherapyProcessView).GetComponent<TherapyProcessView>();
-        // The players' names in the screen's prefab, which tell their videos apart.
-        view.posMediaPlayer.gameObject.name = "PosMediaPlayer";
-        view.methodMediaPlayer.gameObject.name = "MethodMediaPlayer";
         host.Execute("push TherapyProcessView.TherapyProcessContext " + Plan("[0]"));
+        var view = host.Find("TherapyProcessView").GetComponent<TherapyProcessView>();
         host.Wait(3.5f);
         Assert.Contains("retryPosBtn", host.Execute("tree TherapyProcessView"));
         host.Wait(5);

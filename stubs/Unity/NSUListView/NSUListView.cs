@@ -1,6 +1,6 @@
 // Stands in for the NSUListView plug-in: a small working list. SetData makes one row per data
 // element under the content, named item0, item1, ..., from the row template, whose row view gets
-// the element; the template is prefab content, blank here (a row is then a blank object).
+// the element; the template is prefab content (Views.json names its row script), else blank.
 using System.Collections.Generic;
 using UnityEngine;
 

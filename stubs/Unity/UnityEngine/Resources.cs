@@ -110,7 +110,9 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
 
-        internal static GameObject Child(Transform parent, string name, Type component)
+        /// <summary>A blank child; <paramref name="inner"/> is the views' content below it, which
+        /// the Fill of its script takes.</summary>
+        internal static GameObject Child(Transform parent, string name, Type component, JsonData inner = null)
         {
             GameObject child;
             using (parent.gameObject.isAsset ? EngineLoop.AssetScope() : null)
@@ -118,8 +120,81 @@ namespace UnityEngine
             child.transform.SetParentRaw(parent);
             EngineLoop.roots.Remove(child);
             if (component == typeof(GameObject)) component = ScriptType(name);
+            handedDown = inner;
             if (component != null) child.AddComponent(component);
+            handedDown = null;
             return child;
+        }
+
+        /// <summary>The views' content (Resources/Views.json): per script class, what its prefab
+        /// holds beyond a blank object, by field path ("listView/listView/template"). A value is
+        /// the field's serialized value (an enum by its member), null a field the prefab leaves
+        /// unset, {"prefab": NAME} a prefab of that name that it points at, {"name": NAME} a part
+        /// named so, {"count": N} a list of N blank parts.</summary>
+        private static JsonData views;
+        private static string viewsFile;
+        private static JsonData handedDown;
+
+        private static Dictionary<string, JsonData> Content(Type type, JsonData below)
+        {
+            string file = Path.Combine(Application.dataPath ?? "", "Resources", "Views.json");
+            if (file != viewsFile)
+            {
+                viewsFile = file;
+                views = File.Exists(file) ? JsonMapper.ToObject(File.ReadAllText(file)) : null;
+            }
+            var content = new Dictionary<string, JsonData>();
+            var found = new List<JsonData> { below };
+            for (Type t = type; t != null; t = t.BaseType)
+                if (views != null && views.ContainsKey(t.Name)) found.Add(views[t.Name]);
+            foreach (JsonData entries in found.Where(e => e != null))
+                foreach (string key in entries.Keys) content[key] = entries[key];
+            return content;
+        }
+
+        /// <summary>The content below a field, its paths relative to that field's part.</summary>
+        private static JsonData Inner(Dictionary<string, JsonData> content, string field)
+        {
+            JsonData inner = null;
+            foreach (KeyValuePair<string, JsonData> e in content.Where(e => e.Key.StartsWith(field + "/")))
+            {
+                if (inner == null) { inner = new JsonData(); inner.SetJsonType(JsonType.Object); }
+                inner[e.Key.Substring(field.Length + 1)] = e.Value;
+            }
+            return inner;
+        }
+
+        private static void Describe(Component c, FieldInfo f, JsonData d)
+        {
+            Type ft = f.FieldType;
+            if (d == null) f.SetValue(c, null);
+            else if (!d.IsObject) f.SetValue(c, Value(d, ft));
+            else if (d.ContainsKey("prefab")) f.SetValue(c, Part(Prefab((string)d["prefab"]), ft));
+            else if (d.ContainsKey("name")) f.SetValue(c, Part(Child(c.transform, (string)d["name"], Carried(c.GetType(), ft)), ft));
+            else
+            {
+                Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
+                var parts = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
+                for (int i = 0; i < (int)d["count"]; i++) parts.Add(Part(Child(c.transform, f.Name + i, et), et));
+                if (!ft.IsArray) f.SetValue(c, parts);
+                else
+                {
+                    Array array = Array.CreateInstance(et, parts.Count);
+                    parts.CopyTo(array, 0);
+                    f.SetValue(c, array);
+                }
+            }
+        }
+
+        private static object Value(JsonData d, Type t)
+        {
+            if (t.IsArray)
+            {
+                Array array = Array.CreateInstance(t.GetElementType(), d.Count);
+                for (int i = 0; i < d.Count; i++) array.SetValue(Value(d[i], t.GetElementType()), i);
+                return array;
+            }
+            return t.IsEnum ? Enum.Parse(t, (string)d) : Convert.ChangeType(d.ToString(), t);
         }
 
         /// <summary>Fills a component's null serialized fields as a prefab would have wired them: a
@@ -130,8 +205,12 @@ namespace UnityEngine
         /// if there is one; an array the script sized itself gets a blank child per empty slot.</summary>
         internal static void Fill(Component c)
         {
+            JsonData below = handedDown;
+            handedDown = null;
             Type type = c.GetType();
-            if (type.Assembly == typeof(Component).Assembly || depth >= MaxDepth) return;
+            Dictionary<string, JsonData> content = Content(type, below);
+            bool engine = type.Assembly == typeof(Component).Assembly;
+            if ((engine && content.Count == 0) || depth >= MaxDepth) return;
             depth++;
             try
             {
@@ -140,6 +219,9 @@ namespace UnityEngine
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
+                        if (content.TryGetValue(f.Name, out JsonData described)) { Describe(c, f, described); continue; }
+                        if (engine) continue;
+                        JsonData inner = Inner(content, f.Name);
                         Type ft = f.FieldType;
                         if (f.GetValue(c) is Array sized && Blank(ft.GetElementType()))
                         {
@@ -153,7 +235,7 @@ namespace UnityEngine
                         {
                             object part = Linked(c, ft, out bool linked);
                             if (linked) f.SetValue(c, part);
-                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, Carried(type, ft)), ft));
+                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, Carried(type, ft), inner), ft));
                         }
                         else if (et != null && Blank(et))
                         {
