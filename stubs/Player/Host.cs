@@ -110,12 +110,15 @@ namespace Player
             return output.ToString();
         }
 
-        /// <summary>The first active object whose name path ends with the given '/'-separated path.</summary>
+        /// <summary>The first active object whose name path ends with the given '/'-separated path;
+        /// "PATH#N" is the N-th of them.</summary>
         public GameObject Find(string path)
         {
+            string[] pick = path.Split('#');
+            int nth = pick.Length > 1 ? int.Parse(pick[1]) : 1;
             foreach (GameObject root in EngineLoop.Roots)
                 foreach (Transform t in root.GetComponentsInChildren<Transform>())
-                    if (Matches(t, path)) return t.gameObject;
+                    if (Matches(t, pick[0]) && --nth == 0) return t.gameObject;
             throw new ArgumentException("no active object at " + path);
         }
 

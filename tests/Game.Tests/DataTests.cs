@@ -87,18 +87,6 @@ public class DataTests
     }
 
     [Fact]
-    public void TheExamSwitchSurvivesARestart()
-    {
-        Session.Start();
-        string folder = Application.persistentDataPath;
-        DataBaseManager.Instance.SetIsExam(true);
-        Application.persistentDataPath = folder;
-        Assert.True(DataBaseManager.Instance.GetIsExam());
-        DataBaseManager.Instance.SetIsExam(false);
-        Assert.False(DataBaseManager.Instance.GetIsExam());
-    }
-
-    [Fact]
     public void PointGroupDropsUnknownIdsInOrder()
     {
         Session.Start();

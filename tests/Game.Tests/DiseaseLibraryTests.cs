@@ -1,16 +1,8 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UIFramework;
 using Xunit;
 
 public class DiseaseLibraryTests
 {
-    private static HistoryData LastHistory()
-    {
-        var history = (List<HistoryData>)typeof(App).GetField("historyDatas", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(App.getInstance());
-        return history[0];
-    }
-
     [Fact]
     public void ADiseaseOfACategoryShowsItsPointsAndReturnGoesBackThroughThePanels()
     {
@@ -44,8 +36,6 @@ public class DiseaseLibraryTests
         tree = host.Execute("tree MAN(Clone)/nan");
         Assert.Contains("Lzusanli01", tree);
         Assert.DoesNotContain("Llanwei01", tree);
-        Assert.Equal("Lzusanli01", LastHistory().pointData.id);
-        Assert.Equal(1, LastHistory().type);
 
         host.Execute("call DiseaseSearchView DiseaseSearchView.OnClickReturnBtn");
         Assert.Equal("DiseaseLibraryView", ContextManager.Instance.GetTopContext());

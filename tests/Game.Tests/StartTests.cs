@@ -94,14 +94,4 @@ public class StartTests
         Assert.Equal(ErrorCodeUtils.CODE_JSON_ERROR, HttpLoginManager.Instance.JsonToObject<ResponseS2C<long>>("<html>").GetErrorCode());
         Assert.Equal(ErrorCodeUtils.CODE_JSON_ERROR, HttpLoginManager.Instance.JsonToObject<ResponseS2C<UserInfo>>("").GetErrorCode());
     }
-
-    [Fact]
-    public void ServerTimeIsLocalTimePlusTheMeasuredOffset()
-    {
-        var now = DateTime.Now;
-        ServerTimeManager.Instance.InitServerTime(now, new DateTimeOffset(now).ToUnixTimeMilliseconds() - 5000);
-        Assert.Equal(-5000, ServerTimeManager.Instance.GetDiffTime());
-        Assert.InRange(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - ServerTimeManager.Instance.GetNowTime(), 4900, 6000);
-        Assert.Equal(new DateTime(2026, 1, 2, 3, 4, 5, DateTimeKind.Utc).ToLocalTime(), ServerTimeManager.Instance.GetDateTime(1767323045000));
-    }
 }

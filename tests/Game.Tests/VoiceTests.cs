@@ -19,6 +19,7 @@ public class VoiceTests
             ErrorCodeUtils.Instance.InitToMain();
             host.Execute("call MainUIView MainUIView.OnClickVoiceBtn");
             host.Execute("say " + words);
+            Assert.DoesNotContain("recordUI", host.Execute("tree MainUIView"));
             return ContextManager.Instance.GetTopContext();
         }
         Assert.Equal("PointSearchView", Say("百会"));

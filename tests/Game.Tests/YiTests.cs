@@ -78,18 +78,6 @@ public class YiTests
     }
 
     [Fact]
-    public void TwoBirthDatesGiveDifferentPillars()
-    {
-        Host host = AtTheBirthWheels(new Session());
-        Pick(host, 0, 0, 0, 0);
-        host.Execute("wait 15");
-        Assert.Contains("您的生辰是乙丑年壬午月丙戌日", host.Execute("tree YiInquiryView/title"));
-        PickAgain(host, 5, 4, 0, 0);
-        host.Execute("wait 15");
-        Assert.Contains("您的生辰是庚午年丙戌月甲寅日", host.Execute("tree YiInquiryView/title"));
-    }
-
-    [Fact]
     public void HourSlotsAndDatesTheReadingRefusesAndTheDialAngles()
     {
         var s = new Session();

@@ -137,12 +137,20 @@ namespace com.acupoint.app
         }
 
         /// <summary>The speech recogniser hears text (the host's `say`): while it listens, the
-        /// recording panel gets the text, or an error when nothing was heard.</summary>
+        /// recording panel gets an error when nothing was heard, else the end of its listening
+        /// and then the text, together (the order of RecordUIScript.waitme).</summary>
         public static void Hear(string text)
         {
             if (!listening) { Console.WriteLine("(not listening)"); return; }
             listening = false;
-            UnityPlayer.UnitySendMessage("recordUI", text.Length == 0 ? "RecordError" : "HandleResult", text);
+            if (text.Length == 0) { UnityPlayer.UnitySendMessage("recordUI", "RecordError", text); return; }
+            UnityEngine.EngineLoop.Post(() =>
+            {
+                UnityEngine.GameObject panel = UnityEngine.GameObject.Find("recordUI");
+                if (panel == null) { UnityEngine.Debug.LogWarning("SendMessage: object recordUI not found!"); return; }
+                panel.SendMessage("StopRecord");
+                panel.SendMessage("HandleResult", text);
+            });
         }
 
         /// <summary>Speaks the last composed text again.</summary>
