@@ -54,20 +54,27 @@ namespace Server
             schools = Table("ExamSchool");
             levels = Table("ExamLevel");
             meridians = Table("MeriBase");
-            Route("/meridian/exam/identity", ChangeIdentity);                        // GET_EXAM_IDENTITY
-            Route("/meridian/exam/schools", r => Ok(schools.Select(s => new
+            Route("/meridian/exam/identity", PointStudy(ChangeIdentity));            // GET_EXAM_IDENTITY
+            Route("/meridian/exam/schools", PointStudy((r, a) => Ok(schools.Select(s => new
             {
                 id = s.GetProperty("id").GetInt32(),
                 name = s.GetProperty("schoolName").GetString(),
                 nameFirstEn = s.GetProperty("nameFirstEn").GetString()
-            }).ToList()));                                                           // GET_EXAM_SCHOOL_LIST
-            Route("/meridian/exam/range-points", RangePoints);                       // GET_EXAM_RANGEPOINT
-            Route("/meridian/exam/today", (r, a) => Ok(Daily(a, 0)));                // GET_EXAM_TODAY_TASK
-            Route("/meridian/exam/questions/submit", (r, a) => Submit(r, a, false)); // POS_EXAM_QUES_SUBMIT
-            Route("/meridian/exam/random/submit", (r, a) => Submit(r, a, true));     // POS_EXAM_RANDOM_SUBMIT
-            Route("/meridian/exam/task", (r, a) => Ok(new { daily = new[] { Daily(a, 0), Daily(a, 1) }, user = ExamUserInfo(a) })); // GET_EXAM_TASK
+            }).ToList())));                                                          // GET_EXAM_SCHOOL_LIST
+            Route("/meridian/exam/range-points", PointStudy((r, a) => RangePoints(r)));           // GET_EXAM_RANGEPOINT
+            Route("/meridian/exam/today", PointStudy((r, a) => Ok(Daily(a, 0))));    // GET_EXAM_TODAY_TASK
+            Route("/meridian/exam/questions/submit", PointStudy((r, a) => Submit(r, a, false))); // POS_EXAM_QUES_SUBMIT
+            Route("/meridian/exam/random/submit", PointStudy((r, a) => Submit(r, a, true)));     // POS_EXAM_RANDOM_SUBMIT
+            Route("/meridian/exam/task", PointStudy((r, a) => Ok(new { daily = new[] { Daily(a, 0), Daily(a, 1) }, user = ExamUserInfo(a) }))); // GET_EXAM_TASK
             Route("/meridian/stats/learn", r => Ok());                               // ANALYSIS_LEARN
             Route("/video/", r => Content(Encoding.UTF8.GetBytes("video " + r.Path)));  // the video host: a small file a video
+        }
+
+        /// <summary>A point-study endpoint: the module's content, refused to an account that does
+        /// not hold the module.</summary>
+        AccountHandler PointStudy(AccountHandler handler)
+        {
+            return (r, a) => a.Modules.Contains(POINT_STUDY) ? handler(r, a) : Fail(CODE_FAIL, "请先开通穴位学习模块");
         }
 
         /// <summary>A table the app ships, found above this program.</summary>

@@ -11,12 +11,12 @@ namespace Server
     {
         void AddExamRankEndpoints()
         {
-            Route("/meridian/exam/points/all", (r, a) => Ok(ExamOf(a).Records.Select(x => x.PointId).Distinct().ToList())); // GET_EXAMED_ALLPOINT
-            Route("/meridian/exam/points", ExamedPoints);                              // GET_EXAMED
-            Route("/meridian/exam/point-record", PointRecord);                         // GET_EXAMED_RECORD
-            Route("/meridian/exam/rank/top", (r, a) => Ok(new { top = PersonRanks().Take(3).ToList(), user = ExamUserInfo(a) })); // GET_PERSON_RANK_TOP_THREE
-            Route("/meridian/exam/rank/person", r => Ok(PageInOrder(PersonRanks(), r))); // GET_PERSON_RANK
-            Route("/meridian/exam/rank/school", SchoolRank);                           // GET_SCHOOL_RANK
+            Route("/meridian/exam/points/all", PointStudy((r, a) => Ok(ExamOf(a).Records.Select(x => x.PointId).Distinct().ToList()))); // GET_EXAMED_ALLPOINT
+            Route("/meridian/exam/points", PointStudy(ExamedPoints));                  // GET_EXAMED
+            Route("/meridian/exam/point-record", PointStudy(PointRecord));             // GET_EXAMED_RECORD
+            Route("/meridian/exam/rank/top", PointStudy((r, a) => Ok(new { top = PersonRanks().Take(3).ToList(), user = ExamUserInfo(a) }))); // GET_PERSON_RANK_TOP_THREE
+            Route("/meridian/exam/rank/person", PointStudy((r, a) => Ok(PageInOrder(PersonRanks(), r)))); // GET_PERSON_RANK
+            Route("/meridian/exam/rank/school", PointStudy(SchoolRank));               // GET_SCHOOL_RANK
         }
 
         /// <summary>A point is familiar when 80% or more of its answers were right.</summary>

@@ -6,8 +6,11 @@ namespace Server
 {
     public partial class GameServer
     {
+        /// <summary>The point-study module, whose content endpoints need it.</summary>
+        public const string POINT_STUDY = "point_study";
+
         /// <summary>The module keys the backend offers (GET_MODULE_KEY).</summary>
-        public readonly List<string> ModuleKeys = new List<string> { "point_study" };
+        public readonly List<string> ModuleKeys = new List<string> { POINT_STUDY };
 
         /// <summary>The lowest app version (header "ver") that may run; 0 lets every version run.</summary>
         public int RequiredVersion;
@@ -24,7 +27,7 @@ namespace Server
             Route("/meridian/stats/module-open", r => Ok());                           // GET_MODULE_OPENINFO
             Route("/meridian/stats/report-start", r => Ok());                          // SEND_STATISTICAL_START
             Route("/meridian/pay/account", AccountMoney);                              // GET_ACCOUNTMONEY
-            Route("/meridian/exam/user-record", ExamUserRecord);                       // GET_EXAM_USER_RECORD
+            Route("/meridian/exam/user-record", PointStudy(ExamUserRecord));           // GET_EXAM_USER_RECORD
         }
 
         Reply ConfigInfo(Request r)

@@ -60,7 +60,7 @@ public class ExamTests
     public void AStudentChoosesASchoolFromTheLettersList()
     {
         var s = new Session();
-        Host host = LogIn(s, false);
+        Host host = LogIn(s);
         host.Execute("push ExamChooseIdentityView.ExamChooseIdentityContext MainUIView");
         host.Execute("call chooseIdentityPanel ChooseIdentityPanel.OnClickSubmitBtn");
         Assert.Contains("请选择身份", host.Execute("tree UIMsgDialog/msgText"));
@@ -134,7 +134,16 @@ public class ExamTests
     public void TheExamSwitchNeedsTheModule()
     {
         var s = new Session();
-        LogIn(s, false).Execute("click MainUIView/examPanel/examSwitchOff");
+        Host refused = LogIn(s, false, me => me.Records.Add(new GameServer.ExamRecord { PointId = 1, Num = 1, CorrectNum = 1 }));
+        refused.Wait(10);
+        refused.Execute("click MainUIView/examPanel/diceBtn");
+        Assert.Contains("请先开通穴位学习模块", refused.Execute("tree UIMsgDialog/msgText"));
+        Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
+        refused.Execute("click UIMsgDialog/okBtn");
+        refused.Execute("click MainUIView/examPanel/examBtn");
+        Assert.DoesNotContain("item0", refused.Execute("tree ExamMemoryView"));
+        refused.Execute("call ExamMemoryView ExamMemoryView.OnClickReturnBtn");
+        refused.Execute("click MainUIView/examPanel/examSwitchOff");
         Assert.Equal("AdsView", ContextManager.Instance.GetTopContext());
         Assert.False(DataBaseManager.Instance.GetIsExam());
 
