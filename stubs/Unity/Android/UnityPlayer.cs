@@ -7,11 +7,19 @@ namespace com.unity3d.player
     {
         public static void UnitySendMessage(string gameObject, string method, string message)
         {
+            UnitySendMessages(gameObject, (method, message));
+        }
+
+        /// <summary>Messages that the phone sends one after another to the same object, delivered
+        /// together: the object is found once, so a message that hides it does not lose the
+        /// ones after it.</summary>
+        internal static void UnitySendMessages(string gameObject, params (string method, string message)[] messages)
+        {
             UnityEngine.EngineLoop.Post(() =>
             {
                 UnityEngine.GameObject target = UnityEngine.GameObject.Find(gameObject);
                 if (target == null) UnityEngine.Debug.LogWarning("SendMessage: object " + gameObject + " not found!");
-                else target.SendMessage(method, message);
+                else foreach ((string method, string message) in messages) target.SendMessage(method, message);
             });
         }
     }

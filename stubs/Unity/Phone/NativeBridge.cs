@@ -143,14 +143,8 @@ namespace com.acupoint.app
         {
             if (!listening) { Console.WriteLine("(not listening)"); return; }
             listening = false;
-            if (text.Length == 0) { UnityPlayer.UnitySendMessage("recordUI", "RecordError", text); return; }
-            UnityEngine.EngineLoop.Post(() =>
-            {
-                UnityEngine.GameObject panel = UnityEngine.GameObject.Find("recordUI");
-                if (panel == null) { UnityEngine.Debug.LogWarning("SendMessage: object recordUI not found!"); return; }
-                panel.SendMessage("StopRecord");
-                panel.SendMessage("HandleResult", text);
-            });
+            if (text.Length == 0) UnityPlayer.UnitySendMessage("recordUI", "RecordError", text);
+            else UnityPlayer.UnitySendMessages("recordUI", ("StopRecord", ""), ("HandleResult", text));
         }
 
         /// <summary>Speaks the last composed text again.</summary>

@@ -174,15 +174,25 @@ namespace UnityEngine
             else
             {
                 Type et = ft.IsArray ? ft.GetElementType() : ft.GetGenericArguments()[0];
-                var parts = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(et));
-                for (int i = 0; i < (int)d["count"]; i++) parts.Add(Part(Child(c.transform, f.Name + i, et), et));
-                if (!ft.IsArray) f.SetValue(c, parts);
-                else
-                {
-                    Array array = Array.CreateInstance(et, parts.Count);
-                    parts.CopyTo(array, 0);
-                    f.SetValue(c, array);
-                }
+                SetParts(c, f, Enumerable.Range(0, (int)d["count"]).Select(i => Part(Child(c.transform, f.Name + i, et), et)).ToList());
+            }
+        }
+
+        /// <summary>Sets a list or array field to hold the given parts.</summary>
+        private static void SetParts(Component c, FieldInfo f, List<object> parts)
+        {
+            Type ft = f.FieldType;
+            if (ft.IsArray)
+            {
+                Array array = Array.CreateInstance(ft.GetElementType(), parts.Count);
+                for (int i = 0; i < parts.Count; i++) array.SetValue(parts[i], i);
+                f.SetValue(c, array);
+            }
+            else
+            {
+                var list = (System.Collections.IList)Activator.CreateInstance(ft);
+                foreach (object part in parts) list.Add(part);
+                f.SetValue(c, list);
             }
         }
 
@@ -221,7 +231,6 @@ namespace UnityEngine
                         if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector))) continue;
                         if (content.TryGetValue(f.Name, out JsonData described)) { Describe(c, f, described); continue; }
                         if (engine) continue;
-                        JsonData inner = Inner(content, f.Name);
                         Type ft = f.FieldType;
                         if (f.GetValue(c) is Array sized && Blank(ft.GetElementType()))
                         {
@@ -235,24 +244,10 @@ namespace UnityEngine
                         {
                             object part = Linked(c, ft, out bool linked);
                             if (linked) f.SetValue(c, part);
-                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, Carried(type, ft), inner), ft));
+                            else if (!IsScreen(ft)) f.SetValue(c, Part(Child(c.transform, f.Name, Carried(type, ft), Inner(content, f.Name)), ft));
                         }
                         else if (et != null && Blank(et))
-                        {
-                            object part = Part(Child(c.transform, f.Name, et), et);
-                            if (ft.IsArray)
-                            {
-                                Array one = Array.CreateInstance(et, 1);
-                                one.SetValue(part, 0);
-                                f.SetValue(c, one);
-                            }
-                            else
-                            {
-                                var list = (System.Collections.IList)Activator.CreateInstance(ft);
-                                list.Add(part);
-                                f.SetValue(c, list);
-                            }
-                        }
+                            SetParts(c, f, new List<object> { Part(Child(c.transform, f.Name, et), et) });
                     }
                 }
             }
