@@ -69,13 +69,14 @@ namespace Player
             }
         }
 
-        /// <summary>Runs frames for the given game time.</summary>
+        /// <summary>Runs frames for the given game time. Requests take no game time: while one is
+        /// in flight, frames run without time passing, for up to five seconds.</summary>
         public void Wait(float seconds)
         {
             for (float t = 0; t < seconds; t += FrameTime)
             {
                 EngineLoop.Step(FrameTime);
-                if (RequestTracker.InFlight > 0) Thread.Sleep(2);
+                for (DateTime until = DateTime.UtcNow.AddSeconds(5); RequestTracker.InFlight > 0 && DateTime.UtcNow < until; EngineLoop.Step(0)) Thread.Sleep(1);
             }
             RunUntilIdle();
         }
