@@ -55,30 +55,35 @@ namespace Player
             throw new DirectoryNotFoundException("src/Assets not found above " + AppContext.BaseDirectory);
         }
 
-        /// <summary>Runs frames until no request is in flight and a few frames passed without one,
-        /// or until about five seconds passed.</summary>
+        /// <summary>Runs frames until a few frames passed with no request in flight, or until
+        /// about five seconds passed.</summary>
         public void RunUntilIdle()
         {
             DateTime until = DateTime.UtcNow.AddSeconds(5);
-            int quiet = 0;
-            while (quiet < 10 && DateTime.UtcNow < until)
+            for (int quiet = 0; quiet < 10 && DateTime.UtcNow < until; quiet++)
             {
+                if (RequestTracker.InFlight > 0) quiet = 0;
+                AwaitRequests();
                 EngineLoop.Step(FrameTime);
-                if (RequestTracker.InFlight > 0) { quiet = 0; Thread.Sleep(2); }
-                else quiet++;
             }
         }
 
-        /// <summary>Runs frames for the given game time. Requests take no game time: while one is
-        /// in flight, frames run without time passing, for up to five seconds.</summary>
+        /// <summary>Runs frames for the given game time.</summary>
         public void Wait(float seconds)
         {
             for (float t = 0; t < seconds; t += FrameTime)
             {
+                AwaitRequests();
                 EngineLoop.Step(FrameTime);
-                for (DateTime until = DateTime.UtcNow.AddSeconds(5); RequestTracker.InFlight > 0 && DateTime.UtcNow < until; EngineLoop.Step(0)) Thread.Sleep(1);
             }
             RunUntilIdle();
+        }
+
+        /// <summary>Requests take no game time: while one is in flight, frames run without time
+        /// passing, for up to five seconds.</summary>
+        private static void AwaitRequests()
+        {
+            for (DateTime until = DateTime.UtcNow.AddSeconds(5); RequestTracker.InFlight > 0 && DateTime.UtcNow < until; EngineLoop.Step(0)) Thread.Sleep(1);
         }
 
         /// <summary>Carries out one command and returns what it printed.</summary>
