@@ -49,7 +49,7 @@ namespace RenderHeads.Media.AVProVideo
 
         private UnityWebRequest loading;
         private AsyncOperation sent;
-        private bool loaded, playing, paused, finished, started, autoPlay;
+        private bool loaded, playing, paused, finished, startRaised, autoPlay;
         private float time;
 
         public MediaPlayerEvent Events { get; } = new MediaPlayerEvent();
@@ -84,7 +84,7 @@ namespace RenderHeads.Media.AVProVideo
                 loading.Abort();
                 loading = null;
             }
-            loaded = playing = paused = finished = started = false;
+            loaded = playing = paused = finished = startRaised = false;
             time = 0;
         }
 
@@ -131,9 +131,9 @@ namespace RenderHeads.Media.AVProVideo
             }
             playing = true;
             paused = false;
-            if (!started)
+            if (!startRaised)
             {
-                started = true;
+                startRaised = true;
                 Events.Invoke(this, MediaPlayerEvent.EventType.Started, ErrorCode.None);
                 Events.Invoke(this, MediaPlayerEvent.EventType.FirstFrameReady, ErrorCode.None);
             }
