@@ -195,12 +195,10 @@ namespace Player
             Component component = Find(parts[0]).GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == target[0])
                 ?? throw new ArgumentException(parts[0] + " has no " + target[0]);
             List<string> args = Arguments(parts.Length > 2 ? parts[2] : "");
-            // A callback field (a delegate that a prefab's button calls) is called as a method.
-            object self = component.GetType().GetField(target[1])?.GetValue(component) as Delegate ?? (object)component;
-            MethodInfo method = self.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == (self is Delegate ? "Invoke" : target[1]) && m.GetParameters().Length == args.Count)
+            MethodInfo method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == target[1] && m.GetParameters().Length == args.Count)
                 ?? throw new ArgumentException(target[0] + " has no public " + target[1] + " taking " + args.Count);
-            object result = method.Invoke(self, Convert(args, method.GetParameters()));
+            object result = method.Invoke(component, Convert(args, method.GetParameters()));
             if (method.ReturnType != typeof(void)) output.AppendLine(result == null ? "null" : JsonText(result));
         }
 

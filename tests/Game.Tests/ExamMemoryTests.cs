@@ -42,7 +42,7 @@ public class ExamMemoryTests
         Assert.DoesNotContain("pointTwo", last);
         foreach ((int tab, string total) in new[] { (1, "易错穴位2个"), (2, "熟悉穴位1个"), (3, "陌生穴位7个") })
         {
-            host.Execute("call selectGroup SelectGroupScript.OnSelectItemCallBack " + tab);
+            host.Execute("click ExamMemoryView/selectGroup/selectItems" + tab);
             Assert.Contains(total, host.Execute("tree ExamMemoryView/totalPoint"));
         }
         Assert.Equal(new[] { "承浆", "膻中" }, Texts(host.Execute("tree listViewStranger/listView/item0")));
@@ -55,7 +55,7 @@ public class ExamMemoryTests
         Assert.Contains("陌生穴位6个", host.Execute("tree ExamMemoryView/totalPoint"));
         Assert.Equal(new[] { "膻中", "中脘" }, Texts(host.Execute("tree listViewStranger/listView/item0")));
 
-        host.Execute("call selectGroup SelectGroupScript.OnSelectItemCallBack 0");
+        host.Execute("click ExamMemoryView/selectGroup/selectItems0");
         host.Execute("click listView/listView/item1/pointBtn2");
         Assert.Equal(new[] { "百会", "67<size=30>%</size>", "12<size=30>次</size>" }, Texts(host.Execute("tree ExamMemoryRecordView")));
         Assert.DoesNotContain("item10", host.Execute("tree ExamMemoryRecordView/listView/listView"));
@@ -159,7 +159,7 @@ public class ExamMemoryTests
         host.Execute("call ExamMemoryView ExamMemoryView.OnClickFilterBtn");
         Assert.Equal(new[] { false, true }, new[] { 0, 2 }.Select(i => view.filterPanel.content.transform.GetChild(i).GetComponent<itemScript>().chooseBg.activeSelf));
         host.Execute("call filterPanel FiltePanel.Cancel");
-        host.Execute("call selectGroup SelectGroupScript.OnSelectItemCallBack 3");
+        host.Execute("click ExamMemoryView/selectGroup/selectItems3");
         Assert.Equal(new[] { "曲池" }, Texts(host.Execute("tree listViewStranger/listView")));
 
         var study = Placeholder.Root("studyFiltePanel", typeof(StudyFiltePanel)).GetComponent<StudyFiltePanel>();
