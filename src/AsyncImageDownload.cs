@@ -283,10 +283,11 @@ public class AsyncImageDownload : MonoBehaviour
 
     public void Update()
     {
-        // startDownload is reset below so at most one download starts per re-arm, not one per
-        // frame.
+        // startDownload is reset first so at most one download starts per re-arm, not one per
+        // frame, and a download that ends at once (an empty url) can re-arm it.
         if (startDownload)
         {
+            startDownload = false;
             if (curUrls != null && curUrls.Count > 0)
             {
                 string url = curUrls[0];
@@ -304,7 +305,6 @@ public class AsyncImageDownload : MonoBehaviour
                     DownLoadMultiImageSuccess();
                 }
             }
-            startDownload = false;
         }
     }
 
@@ -325,11 +325,11 @@ public class AsyncImageDownload : MonoBehaviour
                 File.WriteAllBytes(path+url.GetHashCode(), www.bytes);
 
             }
+        }
 
-            if (curDownLoadType == DownLoadType.MULTI)
-            {
-                startDownload = true;
-            }
+        if (curDownLoadType == DownLoadType.MULTI)
+        {
+            startDownload = true;
         }
     }
     #endregion 下载
@@ -355,7 +355,7 @@ public class AsyncImageDownload : MonoBehaviour
         yield return www;
         UILoading.Hide();
         Texture2D tex2d = www.texture;
-        if (tex2d == null)
+        if (tex2d == null || !string.IsNullOrEmpty(www.error))
         {
             if (FailCallBack != null)
             {
@@ -403,7 +403,7 @@ public class AsyncImageDownload : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         Texture2D tex2d = www.texture;
-        if (tex2d == null)
+        if (tex2d == null || !string.IsNullOrEmpty(www.error))
         {
             if (FailCallBack != null)
             {

@@ -154,6 +154,7 @@ public sealed class DataBaseManager
             {
             lock (obj)
             {
+                if (instance == null)
                 instance = new DataBaseManager();
             }
             }
@@ -586,7 +587,7 @@ public sealed class DataBaseManager
     /// <returns></returns>
     public bool IsHaveQuestion(PointData pointData)
     {
-        if (noQuestionPoints.IndexOf("," + pointData.id) != -1)
+        if ((noQuestionPoints + ",").IndexOf("," + pointData.id + ",") != -1)
         { return false; }
 
         return true;

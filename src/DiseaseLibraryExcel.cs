@@ -17,6 +17,7 @@ public class DiseaseLibraryExcel
         FileStream stream = File.Open(FilePath(excelName), FileMode.Open, FileAccess.Read, FileShare.Read);
         var excelReader = Excel.ExcelReaderFactory.CreateOpenXmlReader(stream);
         var ds = excelReader.AsDataSet();
+        stream.Close();
         List<DiseaseLibraryDic> dic = new List<DiseaseLibraryDic>();
         //遍历表
         for (int a = 0; a < ds.Tables.Count; a++)

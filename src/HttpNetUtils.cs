@@ -120,6 +120,9 @@ public class HttpNetUtils
 	public IEnumerator PostFormUrl(string url, Dictionary<string, object> SendInfo, ResponseSuccess responseSuccess, ResponseFail responseFail)
 	{
 		if (CheckWifiProxy(responseSuccess)) {
+			if (SendInfo == null) {
+				SendInfo = new Dictionary<string, object>();
+			}
 			var logInfo = SendInfo == null ? null : new Dictionary<string, object>(SendInfo);
 			if (logInfo != null && logInfo.ContainsKey("pwd")) {
 				logInfo["pwd"] = "***";

@@ -73,7 +73,7 @@ public class LoginHelper
                 UserManager.Instance.loginType = UserManager.LoginType.USER_LOGIN;
                 PreferUtils.SetString("token", info.token);
                 PreferUtils.SetString("phone", phone);
-                PreferUtils.SetString("pass_word", psd);
+                PreferUtils.DeleteKey("pass_word");
                 isRegister = false;
                 AfterLoginSuccess();
             },

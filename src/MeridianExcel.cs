@@ -14,6 +14,7 @@ public class MeridianExcel
         FileStream stream = File.Open(FilePath(ExcelName), FileMode.Open, FileAccess.Read, FileShare.Read);
         var excelReader = Excel.ExcelReaderFactory.CreateOpenXmlReader(stream);
         var ds = excelReader.AsDataSet();
+        stream.Close();
         System.Data.DataRowCollection rows = ds.Tables[0].Rows;
 
         List<MeridianData> mds = new List<MeridianData>();

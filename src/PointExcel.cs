@@ -24,6 +24,7 @@ public class PointExcel
         }
         var excelReader = Excel.ExcelReaderFactory.CreateOpenXmlReader(stream);
         var ds = excelReader.AsDataSet();
+        stream.Close();
         System.Data.DataRowCollection rows = ds.Tables[0].Rows;
 
         List<PointData> pds = new List<PointData>();
@@ -62,6 +63,7 @@ public class PointExcel
         var excelReader = Excel.ExcelReaderFactory.CreateOpenXmlReader(stream);
 
         var ds = excelReader.AsDataSet();
+        stream.Close();
         System.Data.DataRowCollection rows = ds.Tables[1].Rows;
 
         List<PointDataGroup> pds = new List<PointDataGroup>();

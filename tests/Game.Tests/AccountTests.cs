@@ -104,7 +104,7 @@ public class AccountTests
         Assert.Contains("密码错误", Dialog(host));
         PasswordLogin(host, "13711114444", "newpass1");
         Assert.Equal("MainUIView", ContextManager.Instance.GetTopContext());
-        Assert.Equal("newpass1", PreferUtils.GetString("pass_word"));
+        Assert.False(PreferUtils.HasKey("pass_word"));
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Player;
 using Server;
@@ -108,6 +109,27 @@ public class RecordTests
             return (advert.intro, item.advertImg.sprite.texture.width, item.advertImg.sprite.texture.height);
         });
         Assert.Equal(new[] { ("三伏贴", 64, 32), ("艾灸", 48, 16) }, sizes);
+        var missing = Placeholder.Root("advert2", typeof(AdvertCarouselItem)).GetComponent<AdvertCarouselItem>();
+        missing.SetData(new AdvertEntity { img = "/advert/none.png" }, 2, AsyncImageDownload.PIC_ADVERT_TAG);
+        missing.Refresh();
+        host.RunUntilIdle();
+        Assert.Equal(AsyncImageDownload.Instance.placeholder, missing.advertImg.sprite);
+        Assert.Equal(2, Directory.GetFiles(AsyncImageDownload.Instance.path).Length);
+    }
+
+    [Fact]
+    public void ABatchDownloadPassesOverAnEmptyUrl()
+    {
+        var s = new Session();
+        s.Server.AddAdvert("1", "冬季养生", "三伏贴", new Texture2D(8, 8).EncodeToPNG());
+        Host host = s.Launch();
+        string url = PathUtils.GetImagePath("/advert/1.png");
+        bool done = false;
+        AsyncImageDownload.Instance.DownLoadImageMultiFiles(new List<string> { "", url });
+        AsyncImageDownload.Instance.DownLoadMultiImageSuccess = () => done = true;
+        host.Wait(1);
+        Assert.True(done);
+        Assert.True(AsyncImageDownload.Instance.CheckFileExists(url));
     }
 
     [Fact]

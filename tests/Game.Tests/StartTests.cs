@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Player;
 using Server;
 using UIFramework;
 using UnityEngine;
@@ -85,6 +86,16 @@ public class StartTests
         Assert.True(ErrorCodeUtils.Instance.HandleErrorCode(-1, "维护中"));
         host.Execute("click UIMsgDialog/okBtn");
         Assert.True(Application.QuitRequested);
+    }
+
+    [Fact]
+    public void AFormPostWithoutParametersIsAnswered()
+    {
+        Host host = Session.Start();
+        string answer = null;
+        HttpClientManager.Instance.StartCoroutine(HttpNetUtils.Instance.PostFormUrl(HttpUtils.GetUrl(HttpUtils.TIME_CHECK), null, r => answer = r, m => answer = "fail"));
+        host.RunUntilIdle();
+        Assert.NotNull(answer);
     }
 
     [Fact]
