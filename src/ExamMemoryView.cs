@@ -316,6 +316,8 @@ public class ExamMemoryView : BaseView
             , delegate(int errorCode, string errorMsg)
             {
                 UILoading.Hide();
+                // A failed load-more asks for the same page next time.
+                if (!isFirst) pageId--;
             });
     }
 

@@ -105,6 +105,10 @@ public class ExamQuesView : BaseView
         {
             AddQuestionList(sectionBelong[i]);
         }
+        if (QuestionList.Count == 0)
+        {
+            return;
+        }
 
         GetTodayScore();
 
@@ -165,7 +169,7 @@ public class ExamQuesView : BaseView
         PostChangeStruct();
         //转Json
         string postJson = JsonMapper.ToJson(postQuesInfoList).ToString();
-        postJson = System.Text.RegularExpressions.Regex.Unescape(postJson);
+        postJson = System.Text.RegularExpressions.Regex.Replace(postJson, @"(?<=(?<!\\)(?:\\\\)*)\\u([0-9A-F]{4})", m => ((char)System.Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         UILoading.Show();
 
         if(type == UIType.MainUIView)
@@ -257,6 +261,7 @@ public class ExamQuesView : BaseView
     /// </summary>
     private void PostChangeStruct()
     {
+        postQuesInfoList.Clear();
         ExamEntity.PostQuesInfo questionInfo = new ExamEntity.PostQuesInfo();
         questionInfo.pointId = pointData.idindex;
         for (int i = 0; i < QuestionList.Count; i++)

@@ -63,6 +63,15 @@ public class FiltePanel : MonoBehaviour
             }
             isCreate = true;
         }
+        // The highlight left from an earlier Show is cleared before the filter's is marked.
+        if (choosePostion == 99)
+        {
+            allBtn.SetChoosed(false, false);
+        }
+        else if (choosePostion != -1)
+        {
+            itemList[choosePostion].SetChoosed(false, false);
+        }
         // A null filter means no meridian filter, so "all" is selected.
         if (FilteType == null)
         {

@@ -103,6 +103,8 @@ public class HealthInfoView : UIFramework.BaseView
 
         }, (errorCode, errorMsg) => {
             UILoading.Hide();
+            // A failed load-more asks for the same page next time.
+            if (!isFirst) PageId--;
             UIMsgDialog.Display(UIMsgDialog.Type.Fail, errorMsg);
         });
     }

@@ -28,9 +28,14 @@ public class PushInfoView : BaseView
     public ListView listView;
 
     /// <summary>
-    /// Offset of the next page to request. It grows by 10 per non-empty page, e.g. 0, 10, 20.
+    /// Offset of the next page to request. It grows by 10 per non-empty page, e.g. 0, 10, 20, and
+    /// shrinks by one per deleted message.
     /// </summary>
     private int curMaxNum;
+    /// <summary>
+    /// True once an empty page showed that every message is loaded.
+    /// </summary>
+    private bool isLoadOver;
 
     public override void OnEnter(BaseContext context)
     {
@@ -87,6 +92,7 @@ public class PushInfoView : BaseView
                     if (isFirst)
                     {
                         listView.SetLoadDataOver(false);
+                        isLoadOver = false;
                         infoList.Clear();
                     }
                     // An empty page marks the end of data and leaves the offset unchanged, so any
@@ -94,6 +100,7 @@ public class PushInfoView : BaseView
                     if (result.Count == 0)
                     {
                         listView.SetLoadDataOver(true);
+                        isLoadOver = true;
                     }
                     else
                     {
@@ -228,17 +235,17 @@ public class PushInfoView : BaseView
     private void DeletePushInfo()
     {
         UILoading.Display();
-        // When every loaded message is picked, the literal "-1" is sent instead of a JSON id array
-        // such as [3,7].
-        string push_ids = this.deleteInfoIdList.Count == this.infoList.Count ? "-1" : LitJson.JsonMapper.ToJson(this.deleteInfoIdList).ToString();
+        // When every message is loaded and picked, the literal "-1" is sent instead of a JSON id
+        // array such as [3,7].
+        string push_ids = this.isLoadOver && this.deleteInfoIdList.Count == this.infoList.Count ? "-1" : LitJson.JsonMapper.ToJson(this.deleteInfoIdList).ToString();
         int user_id = UserManager.Instance.userInfo.id;
         HttpClientManager.Instance.deletePushMessages(push_ids, user_id,
             delegate (string result)
             {
                 UILoading.Hide();
                 UIMsgDialog.Display(UIMsgDialog.Type.Success, "删除成功");
-                // Picked messages are removed locally only after the server confirms. The view
-                // stays in delete mode with nothing chosen.
+                // Picked messages are removed locally only after the server confirms, and the next
+                // page's offset moves back by each. The view stays in delete mode with nothing chosen.
                 for (int i = 0; i < this.deleteInfoIdList.Count; i++)
                 {
                     for (int j = 0; j < this.infoList.Count; j++)
@@ -246,6 +253,7 @@ public class PushInfoView : BaseView
                         if (this.deleteInfoIdList[i] == this.infoList[j].id)
                         {
                             this.infoList.Remove(this.infoList[j]);
+                            this.curMaxNum--;
                             break;
                         }
                     }

@@ -146,7 +146,7 @@ public abstract class QuestionBaseView : BaseView
     private void CreateQuestions()
     {
         NativeScript.StopCombineVideo();
-        if (questions == null)
+        if (questions == null || questions.Count == 0)
         {
             UIMsgDialog.Display(UIMsgDialog.Type.Fail, "没有数据");
             UIMsgDialog.OnClickOkAction += OnClickToLeave;
@@ -276,7 +276,7 @@ public abstract class QuestionBaseView : BaseView
     {
         base.AppUpdate();
 
-        if (questions == null)
+        if (questions == null || questions.Count == 0)
             return;
         //设置问题计数
         questionsNumText.text = (questionNum + 1) + "/" + questions.Count + "页";

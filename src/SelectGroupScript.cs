@@ -47,9 +47,11 @@ public class SelectGroupScript : MonoBehaviour
 		{
 			selectItems[i].SetSelect(false);
 		}
+		pos = -1;
 	}
 
 	public void SetCurPos(int temp){
+		if (pos != -1) selectItems[pos].SetSelect(false);
 		pos = temp;
 		if (pos != -1) selectItems[pos].SetSelect(true);
 	}

@@ -60,8 +60,17 @@ public class StudyFiltePanel : MonoBehaviour
             isCreate = true;
         }
 
-        // The selection is restored from the saved meridian id on every Show; a missing key
-        // selects "all".
+        // The highlight left from an earlier Show is cleared, then the selection is restored from
+        // the saved meridian id on every Show; a missing key selects "all".
+        if (choosePostion == 99)
+        {
+            allBtn.SetChoosed(false, false);
+        }
+        else if (choosePostion != -1)
+        {
+            itemList[choosePostion].SetChoosed(false, false);
+        }
+        choosePostion = -1;
         string idTemp = null;
         if (PreferUtils.HasKey("study_meridian_id"))
         {
@@ -74,8 +83,7 @@ public class StudyFiltePanel : MonoBehaviour
         }
         else
         {
-            // If the saved id matches no meridian, nothing is highlighted and choosePostion keeps
-            // its earlier value.
+            // If the saved id matches no meridian, nothing is highlighted and Ok keeps "all".
             for (int i = 0; i < meridianDatas.Length; i++)
             {
                 if (meridianDatas[i].id.Equals(idTemp))
@@ -110,7 +118,7 @@ public class StudyFiltePanel : MonoBehaviour
     public void Ok()
     {
         MeridianData meridian = null;
-        if (choosePostion != 99)
+        if (choosePostion != 99 && choosePostion != -1)
         {
             meridian = meridianDatas[choosePostion];
         }

@@ -111,6 +111,8 @@ public class TherapyListView : BaseView
             (HttpBaseManager.FailCallBack)delegate (int errorCode, string errorMsg)
             {
                 UILoading.Hide();
+                // A failed load-more asks for the same page next time.
+                if (!isFirst) PageId--;
                 UIMsgDialog.Display(UIMsgDialog.Type.Fail, errorMsg);
             });
     }

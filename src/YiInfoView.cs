@@ -104,6 +104,8 @@ public class YiInfoView : UIFramework.BaseView
 
         }, (errorCode, errorMsg) => {
             UILoading.Hide();
+            // A failed load-more asks for the same page next time.
+            if (!isFirst) PageId--;
             UIMsgDialog.Display(UIMsgDialog.Type.Fail, errorMsg);
         });
     }

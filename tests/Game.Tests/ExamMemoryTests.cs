@@ -157,6 +157,9 @@ public class ExamMemoryTests
         host.Execute("call filterPanel FiltePanel.Ok");
         Assert.Equal("合谷", order());
         host.Execute("call ExamMemoryView ExamMemoryView.OnClickFilterBtn");
+        host.Execute("click filterPanel/content/item0");
+        host.Execute("call filterPanel FiltePanel.Cancel");
+        host.Execute("call ExamMemoryView ExamMemoryView.OnClickFilterBtn");
         Assert.Equal(new[] { false, true }, new[] { 0, 2 }.Select(i => view.filterPanel.content.transform.GetChild(i).GetComponent<itemScript>().chooseBg.activeSelf));
         host.Execute("call filterPanel FiltePanel.Cancel");
         host.Execute("click ExamMemoryView/selectGroup/selectItems3");
@@ -171,8 +174,17 @@ public class ExamMemoryTests
         Assert.Equal(new[] { 10, 11 }, JsonMapper.ToObject<int[]>(host.Execute("call HttpExamManager HttpExamManager.RequestRangePoint ok fail")).OrderBy(id => id));
         study.Show();
         Assert.False(study.allBtn.chooseBg.activeSelf);
+        host.Execute("click studyFiltePanel/content/item1");
+        study.Cancel();
+        study.Show();
+        Assert.Equal(new[] { false, true }, new[] { 1, 3 }.Select(i => study.content.transform.GetChild(i).GetComponent<itemScript>().chooseBg.activeSelf));
         study.ClickAllBtn();
         study.Ok();
+        Assert.False(PreferUtils.HasKey("study_meridian_id"));
+        PreferUtils.SetString("study_meridian_id", "gone");
+        var stale = Placeholder.Root("staleFiltePanel", typeof(StudyFiltePanel)).GetComponent<StudyFiltePanel>();
+        stale.Show();
+        stale.Ok();
         Assert.False(PreferUtils.HasKey("study_meridian_id"));
     }
 }

@@ -93,7 +93,13 @@ public class ExamTests
         Assert.Contains("0\n      quesBg [Image icon_study_dati_zhengque]", first.Replace("\r", ""));
         Assert.Contains("我的答案：B", first);
         Answer(host, true, 1);
-        Answer(host, true, 1);
+        Answer(host, false, 1);
+        int port = s.Server.Port;
+        s.Server.Stop();
+        host.Execute("call ExamQuesView ExamQuesView.SubmitOnClick");
+        host.Execute("click UIMsgDialog/okBtn");
+        s.Server.Start(port);
+        Press(host, "ExamQuesView", "SubmitOnClick");
         host.Wait(1);
         string result = host.Execute("tree ExamResultView");
         Assert.Contains("答对题目 <color=#F8E71C>2</color>/3", result);

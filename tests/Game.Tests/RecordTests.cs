@@ -27,7 +27,7 @@ public class RecordTests
         Host host = InquiryTests.LoggedIn(s, "1990-5-12", out Account account);
         for (int i = 1; i <= 12; i++) s.Server.HealthFiles.Add(new GameServer.HealthFile { Owner = account, id = i });
         s.Server.HealthFiles.Add(new GameServer.HealthFile { Owner = s.Server.AddAccount("13900000099", "pass9999"), id = 13 });
-        for (int i = 1; i <= 2; i++) s.Server.YiReadings.Add(new Dictionary<string, object> { ["id"] = i, ["openId"] = account.Id.ToString() });
+        for (int i = 1; i <= 12; i++) s.Server.YiReadings.Add(new Dictionary<string, object> { ["id"] = i, ["openId"] = account.Id.ToString() });
         host.Execute("push DocumentListView.DocumentListContext");
         const string list = "healthInfoView/listView/listView", bar = "healthInfoView/listView/FileScrollBar";
         Assert.Equal(10, Rows(host, list));
@@ -46,11 +46,20 @@ public class RecordTests
 
         host.Execute("call DocumentListView DocumentListView.ClickTypeBtn 1");
         Assert.DoesNotContain("healthInfoView", host.Execute("tree DocumentListView"));
-        Assert.Equal(2, Rows(host, "yiInfoView/listView/listView"));
+        Assert.Equal(10, Rows(host, "yiInfoView/listView/listView"));
+        int port = s.Server.Port;
+        s.Server.Stop();
+        host.Execute("call yiInfoView/listView/FileScrollBar Scrollbar.set_value 0.1");
+        host.Execute("click UIMsgDialog/okBtn");
+        s.Server.Start(port);
+        host.Execute("call yiInfoView YiInfoView.UpdateFileItemStatus 12");
+        host.Execute("call yiInfoView/listView/FileScrollBar Scrollbar.set_value 1");
+        host.Execute("call yiInfoView/listView/FileScrollBar Scrollbar.set_value 0.1");
+        Assert.Equal(12, Rows(host, "yiInfoView/listView/listView"));
         host.Execute("call HttpClientManager HttpClientManager.RequestDeleteYiResult 1 ok fail");
         host.Execute("call yiInfoView YiInfoView.DeleteFileInfo 1");
-        Assert.Equal(1, Rows(host, "yiInfoView/listView/listView"));
-        Assert.Equal(2, s.Server.YiReadings.Single()["id"]);
+        Assert.Equal(11, Rows(host, "yiInfoView/listView/listView"));
+        Assert.Equal(Enumerable.Range(2, 11), s.Server.YiReadings.Select(y => (int)y["id"]));
     }
 
     [Fact]
@@ -63,8 +72,6 @@ public class RecordTests
         host.Execute("push PushInfoView.PushInfoContext");
         const string list = "PushInfoView/listView/listView";
         Assert.Equal(10, Rows(host, list));
-        host.Execute("call PushInfoView/listView/FileScrollBar Scrollbar.set_value 0.1");
-        Assert.Equal(12, Rows(host, list));
         host.Execute("call HttpClientManager HttpClientManager.changePushMessagesRead 5 " + account.Id + " ok fail");
         host.Execute("call PushInfoView PushInfoView.SetIsRead 5");
         Assert.Equal("11", host.Execute("call HttpClientManager HttpClientManager.requestIsUnreadPushMessages ok fail").Trim());
@@ -77,7 +84,7 @@ public class RecordTests
         host.Execute("call PushInfoView PushInfoView.NoticeChoosed 3 true");
         host.Execute("call PushInfoView PushInfoView.OnClickDeleteBtn");
         host.Execute("click UIMsgDialog/okBtn");
-        Assert.Equal(11, Rows(host, list));
+        Assert.Equal(9, Rows(host, list));
         host.Execute("call PushInfoView PushInfoView.OnClickChooseAllBtn");
         host.Execute("call PushInfoView PushInfoView.NoticeChoosed 4 false");
         Assert.DoesNotContain("chooseAllMark", host.Execute("tree PushInfoView"));
@@ -86,8 +93,20 @@ public class RecordTests
         host.Execute("call PushInfoView PushInfoView.OnClickDeleteBtn");
         host.Execute("click UIMsgDialog/okBtn");
         Assert.Equal(0, Rows(host, list));
-        Assert.Equal(new[] { "[3]", "-1" }, s.Server.Received("/meridian/push/delete").Select(r => r.Get("ids")));
-        Assert.Equal(2, s.Server.Received("/meridian/push/list").Count);
+
+        host.Execute("call PushInfoView PushInfoView.OnClickFinishBtn");
+        for (int i = 0; i < 2; i++)
+        {
+            host.Execute("call PushInfoView/listView/FileScrollBar Scrollbar.set_value 1");
+            host.Execute("call PushInfoView/listView/FileScrollBar Scrollbar.set_value 0.1");
+        }
+        Assert.Equal(2, Rows(host, list));
+        host.Execute("call PushInfoView PushInfoView.OnClickManageBtn");
+        host.Execute("call PushInfoView PushInfoView.OnClickChooseAllBtn");
+        host.Execute("call PushInfoView PushInfoView.OnClickDeleteBtn");
+        host.Execute("click UIMsgDialog/okBtn");
+        Assert.Equal(new[] { "[3]", "[12,11,10,9,8,7,6,5,4]", "-1" }, s.Server.Received("/meridian/push/delete").Select(r => r.Get("ids")));
+        Assert.Equal(3, s.Server.Received("/meridian/push/list").Count);
         Assert.Equal("别人的消息", s.Server.Messages.Single().title);
     }
 
