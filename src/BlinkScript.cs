@@ -33,13 +33,16 @@ public class BlinkScript : MonoBehaviour
 						a = 1f;
 						speed = -speed;
 					} else if (a <= 0f) {
-						// After reaching zero alpha, speed becomes +0.1 whatever value was set in
-						// the inspector.
-						speed = 0.1f;
+						speed = -speed;
 						a = 0;
 					}
 					material.SetColor ("_TintColor", new Color (col.r, col.g, col.b, a));
 				}
 			}
+	}
+
+	void OnDestroy ()
+	{
+			Destroy (material);
 	}
 }

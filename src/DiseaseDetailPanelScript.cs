@@ -23,7 +23,7 @@ public class DiseaseDetailPanelScript : MonoBehaviour {
 
     public void InitData(List<DiseaseData> dc) {
         // Puts the list back at its start position each time a category is opened.
-        content1.transform.localPosition = new Vector3(content1.transform.localPosition.x, 0, content1.transform.localPosition.y);
+        content1.transform.localPosition = new Vector3(content1.transform.localPosition.x, 0, content1.transform.localPosition.z);
 
         dc_list = dc;
         // Destroy takes effect at the end of the frame, so childCount and the indices stay stable

@@ -122,14 +122,14 @@ public class EnterInfoChildView : BaseView
             return;
         }
 
-        if (string.IsNullOrEmpty(inputAge.text))
+        if (string.IsNullOrEmpty(inputAge.text) || !int.TryParse(inputAge.text, out _))
         {
             UIMsgDialog.Display(UIMsgDialog.Type.Fail, "请填写年龄");
             return;
         }
 
         inquiryInfo.GetPatientInfo().sex = sexType;
-        // int.Parse throws on non-numeric or overflowing text; only empty text is caught above.
+        // Text that is no number, or too large for one, is caught above like empty text.
         inquiryInfo.GetPatientInfo().age = int.Parse(inputAge.text);
         // ageType is derived from the same number, so age and ageType always agree.
         inquiryInfo.GetPatientInfo().ageType = InquiryHelper.GetAgeTypeByNum(int.Parse(inputAge.text));

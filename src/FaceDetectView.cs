@@ -366,6 +366,8 @@ public class FaceDetectView : BaseView
         // The bytes are PNG-encoded. The file name HeadCutImage.jpg is the same one UploadCutImage
         // reads.
         byte[] info = tex.EncodeToPNG();
+        Destroy(faceCut);
+        Destroy(tex);
         string photoName = "HeadCutImage.jpg";
         File.WriteAllBytes(Application.persistentDataPath + "/" + photoName, info);
         string photoPath = Application.persistentDataPath + "/" + photoName;

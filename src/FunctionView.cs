@@ -124,7 +124,7 @@ public class FunctionView : BaseView
 
         if (isLoop)
         {
-            obj.transform.DOLocalRotate(new Vector3(0,0,angle), duringSeconds, mode).Loops();
+            obj.transform.DOLocalRotate(new Vector3(0,0,angle), duringSeconds, mode).SetLoops(-1, LoopType.Restart);
         }
         else
         {

@@ -197,6 +197,10 @@ public class TakePhotoPanel : MonoBehaviour
     private void GetPhoto()
     {
         WebCamTexture curCamera = GetCurCamera();
+        if (curCamera == null)
+        {
+            return;
+        }
         // Pausing freezes the frame while its pixels are read.
         curCamera.Pause();
         int cutWidth = (int)CutImage.GetComponent<RectTransform>().sizeDelta.x;
@@ -224,10 +228,12 @@ public class TakePhotoPanel : MonoBehaviour
         }
         else
         {
-            // The crop is centred using the preview rect size as pixel coordinates. For example, a
-            // 1920x1080 rect with size 864 starts at (528,108).
-            startPoint.x = RawImg.gameObject.GetComponent<RectTransform>().sizeDelta.x / 2 - size / 2;
-            startPoint.y = RawImg.gameObject.GetComponent<RectTransform>().sizeDelta.y / 2 - size / 2;
+            // The crop is scaled from the preview rect to the size the camera delivers and centred
+            // on it. For example, a 1920x1080 texture with size 864 starts at (528,108); a camera
+            // that delivers 1280x720 for that preview gives 576 starting at (352,72).
+            size = (int)(size * curCamera.height / RawImg.gameObject.GetComponent<RectTransform>().sizeDelta.y);
+            startPoint.x = curCamera.width / 2 - size / 2;
+            startPoint.y = curCamera.height / 2 - size / 2;
             tex = new Texture2D(size, size, TextureFormat.RGB24, false);
             buffer = curCamera.GetPixels((int)startPoint.x, (int)startPoint.y, size, size);
             tex.SetPixels(buffer);
@@ -308,19 +314,19 @@ public class TakePhotoPanel : MonoBehaviour
         Color32[] arrRot = new Color32[arr.Length];
         int W = texture.width;
         int H = texture.height;
-        int xc = W / 2;
-        int yc = H / 2;
+        float xc = (W - 1) / 2f;
+        float yc = (H - 1) / 2f;
 
-        // Inverse mapping: each destination pixel samples the source around the centre (W/2, H/2),
-        // so the result has no holes. Samples outside the source stay transparent black. A square
-        // loses nothing at 90 or 270.
+        // Inverse mapping: each destination pixel samples the nearest source pixel around the
+        // centre ((W-1)/2, (H-1)/2), so the result has no holes. Samples outside the source stay
+        // transparent black. A square loses nothing at 90 or 270.
         for (j = 0; j < H; j++)
         {
             for (i = 0; i < W; i++)
             {
                 arrRot[j * W + i] = new Color32(0, 0, 0, 0);
-                x = (int)(cs * (i - xc) + sn * (j - yc) + xc);
-                y = (int)(-sn * (i - xc) + cs * (j - yc) + yc);
+                x = Mathf.RoundToInt(cs * (i - xc) + sn * (j - yc) + xc);
+                y = Mathf.RoundToInt(-sn * (i - xc) + cs * (j - yc) + yc);
                 if ((x > -1) && (x < W) && (y > -1) && (y < H))
                 {
                     arrRot[j * W + i] = arr[y * W + x];

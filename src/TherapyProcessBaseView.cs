@@ -283,10 +283,10 @@ public class TherapyProcessBaseView : BaseView
 
             case HandleStatus.METHOD_COUNT_DOWN_FINISH:
 
-                // Incremented before the wait, so the check below tests whether a next point
-                // exists.
-                posIndex++;
+                // Incremented after the wait, which a skip may cancel, so the check below tests
+                // whether a next point exists.
                 yield return new WaitForSeconds(2f);
+                posIndex++;
                 if (therapyDatas.Count == posIndex)
                 {
                     StartCoroutine(MethodName, HandleStatus.FINISH);
@@ -330,6 +330,7 @@ public class TherapyProcessBaseView : BaseView
         progressBtn.gameObject.SetActive(false);
         retryPosBtn.gameObject.SetActive(false);
 
+        isStop = false;
         stopText.text = "暂停";
         progressImg.fillAmount = 0f;
         therapyCDPanel.Hide();
@@ -411,6 +412,7 @@ public class TherapyProcessBaseView : BaseView
         }
         else
         {
+            StopCoroutine(MethodName);
             posIndex--;
             StartCoroutine(MethodName, HandleStatus.INIT);
         }
@@ -491,8 +493,8 @@ public class TherapyProcessBaseView : BaseView
     }
 
     /// <summary>
-    /// Replays the point video from the start and re-runs INIT for the same point. This run is
-    /// started from the enumerator, not by name, so StopCoroutine(MethodName) does not reach it.
+    /// Replays the point video from the start and re-runs INIT for the same point, in place of
+    /// whichever state is pending.
     /// </summary>
     public void OnClickRetryPointBtn()
     {
@@ -500,7 +502,8 @@ public class TherapyProcessBaseView : BaseView
         retryPosBtn.gameObject.SetActive(false);
         methodMediaPlayer.Control.Stop();
         posMediaPlayer.Control.Rewind();
-        StartCoroutine(HandleTherapy(HandleStatus.INIT));
+        StopCoroutine(MethodName);
+        StartCoroutine(MethodName, HandleStatus.INIT);
     }
 
     /// <summary>

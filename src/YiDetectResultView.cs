@@ -192,9 +192,9 @@ public class YiDetectResultView : MonoBehaviour
 		{
 			snop5.sprite = (Resources.Load(tuImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(muImg1, typeof(Sprite)) as Sprite);
-			snop2.sprite = (Resources.Load(huoImg1, typeof(Sprite)) as Sprite);
-			snop3.sprite = (Resources.Load(jinImg1, typeof(Sprite)) as Sprite);
-			snop4.sprite = (Resources.Load(shuiImg1, typeof(Sprite)) as Sprite);
+			snop2.sprite = (Resources.Load(shuiImg1, typeof(Sprite)) as Sprite);
+			snop3.sprite = (Resources.Load(huoImg1, typeof(Sprite)) as Sprite);
+			snop4.sprite = (Resources.Load(jinImg1, typeof(Sprite)) as Sprite);
 		}
 		else if (shuxiang.Equals("木"))
 		{

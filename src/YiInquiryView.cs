@@ -533,7 +533,7 @@ public class YiInquiryView : BaseView
         {
             // Looping tweens get no completion callback, so callBack is only used on the non-loop
             // branch.
-            obj.transform.DOLocalRotate(new Vector3(0, 0, angle), duringSeconds, mode).Loops();
+            obj.transform.DOLocalRotate(new Vector3(0, 0, angle), duringSeconds, mode).SetLoops(-1, LoopType.Restart);
         }
         else
         {

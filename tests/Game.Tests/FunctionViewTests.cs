@@ -16,6 +16,11 @@ public class FunctionViewTests
         Assert.Contains("tip3 [Text \"子午流注\"]", tree);
         Assert.Contains("anim2", tree);
         Assert.DoesNotContain("anim1", tree);
+        UnityEngine.Transform compass = host.Find("FunctionView/bgAnim").transform;
+        host.Wait(125);
+        UnityEngine.Vector3 turned = compass.eulerAngles;
+        host.Wait(5);
+        Assert.NotEqual(turned, compass.eulerAngles);
 
         host.Execute("call FunctionView FunctionView.OnClickZwlzBtn");
         Assert.Equal("ZwlzSearchView", ContextManager.Instance.GetTopContext());

@@ -113,8 +113,11 @@ public class TherapyTests
         var view = host.Find("TherapyProcessView").GetComponent<TherapyProcessView>();
         host.Wait(3.5f);
         Assert.Contains("retryPosBtn", host.Execute("tree TherapyProcessView"));
-        host.Wait(5);
-        Assert.Equal(new[] { 1, 1 }, new[] { "/video/v1/zsl.mp4", "/video/Therapy/aj.mp4" }.Select(p => s.Server.Received(p).Count));
+        host.Execute("call TherapyProcessView TherapyProcessView.OnClickRetryPointBtn");
+        host.Wait(3);
+        Assert.DoesNotContain("AIJIU_START", host.Execute("tree SoundManager"));
+        host.Wait(5.5f);
+        Assert.Equal(new[] { 2, 2 }, new[] { "/video/v1/zsl.mp4", "/video/Therapy/aj.mp4" }.Select(p => s.Server.Received(p).Count));
         Assert.Contains("00:5", host.Execute("tree therapyCDPanel/timeText"));
         host.Wait(52);
         host.Execute("call TherapyProcessView TherapyProcessView.OnClickStopBtn");
@@ -131,6 +134,25 @@ public class TherapyTests
         host.Wait(10);
         Assert.Equal("TherapyFinishView", ContextManager.Instance.GetTopContext());
         Assert.Empty(view.therapyInfo.curTurnList);
+    }
+
+    [Fact]
+    public void ASkipOrAReturnRestartsOnePointUnpaused()
+    {
+        Host host = Session.Start();
+        host.Execute("push TherapyProcessView.TherapyProcessContext " + Plan("[0]"));
+        host.Execute("call TherapyProcessView TherapyProcessView.OnClickSwitchType 1");
+        host.Wait(66.5f);
+        Skip(host);
+        Assert.Contains("02", host.Execute("tree TherapyProcessView/numText"));
+        for (int i = 0; i < 140 && !host.Execute("tree therapyCDPanel/timeText").Contains("00:00"); i++) host.Wait(0.5f);
+        host.Execute("call TherapyProcessView TherapyProcessView.OnClickReturnBtn");
+        host.Wait(3);
+        Assert.Contains("01", host.Execute("tree TherapyProcessView/numText"));
+        host.Execute("call TherapyProcessView TherapyProcessView.OnClickStopBtn");
+        Skip(host);
+        host.Execute("call TherapyProcessView TherapyProcessView.OnClickStopBtn");
+        Assert.Contains("继续", host.Execute("tree TherapyProcessView/stopText"));
     }
 
     [Fact]

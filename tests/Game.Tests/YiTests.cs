@@ -69,6 +69,10 @@ public class YiTests
         Assert.Contains("[Text \"属相: 马\"]", result);
         Assert.Contains("[Text \"肾气不足\"]", result);
         Assert.Equal(1, s.Server.YiReadings.Single()["sex"]);
+        var earth = LitJson.JsonMapper.ToObject<TgdzSubmitResult>(LitJson.JsonMapper.ToJson(s.Server.YiReadings.Single()));
+        earth.wxRg = "土";
+        host.Find("yiDetectResultView").GetComponent<YiDetectResultView>().ShowResult(earth);
+        Assert.Equal(new[] { "mu", "shui", "huo", "jin", "tu" }, Enumerable.Range(1, 5).Select(i => host.Execute("tree yiDetectResultView/snop" + i).Split("luopan_shu")[1].Split(']')[0].TrimEnd('1')));
         var printed = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(printed);
