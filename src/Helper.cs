@@ -8,6 +8,6 @@ public class Helper
     /// </summary>
     public static bool isDAIJI(int phase)
     {
-        return phase == 88 || (phase >= 18 && phase <= 20);
+        return phase == (int)GSessionPhase.GS_WAIT || (phase >= 18 && phase <= 20);
     }
 }
