@@ -29,11 +29,11 @@ public class LoadingProgressView : MonoBehaviour
 				// Progress advances per frame, not per second: 100 / 0.07 ≈ 1429 frames, about 24
 				// s at 60 fps, so the duration depends on frame rate.
 				curProgressValue += 0.07f;
-				loadingValue.fillAmount = curProgressValue / 100f;
+				loadingValue.fillAmount = curProgressValue / maxProgressValue;
 			}
 			// Stops itself and fires the callback once when full; a later ControlLoading(true)
 			// would fire it again.
-			if (curProgressValue >= 100f)
+			if (curProgressValue >= maxProgressValue)
 			{
 				startLoad = false;
 				if (onLoadingOverAction != null)
