@@ -109,8 +109,7 @@ public class ErrorCodeUtils : MonoBehaviour
             errorCode = CODE_JSON_ERROR,
             errorMsg = ERROR_MSG_JSON
         });
-        T errorResponse = LitJson.JsonMapper.ToObject<T>(errorResponseStr);
-        return errorResponse;
+        return LitJson.JsonMapper.ToObject<T>(errorResponseStr);
     }
 
     private void UploadEquipType()

@@ -29,8 +29,7 @@ public class HttpBaseManager : MonoBehaviour
         catch(Exception e)
         {
             DebugUtils.Log(e.ToString());
-            T errorResult = ErrorCodeUtils.CreateJsonErrorResponse<T>();
-            return errorResult;
+            return ErrorCodeUtils.CreateJsonErrorResponse<T>();
         }
     }
 

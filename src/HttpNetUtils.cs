@@ -53,8 +53,7 @@ public class HttpNetUtils
 			string paramData = ReturnGetPara(SendInfo);
 			DebugUtils.Log(url);
 			DebugUtils.Log(paramData);
-			string Url = url + "?" + paramData;
-			UnityWebRequest www = UnityWebRequest.Get(Url);
+			UnityWebRequest www = UnityWebRequest.Get(url + "?" + paramData);
 			AddHeader(www, url, ServerTimeManager.Instance.GetDiffTime() != 0);
 			yield return www.SendWebRequest();
 			HandleResponse(www, responseSuccess, responseFail);

@@ -23,9 +23,7 @@ namespace Assets.Script.Utils
         /// <summary> 获取assetbundle路径uri 用于着色器绑定 </summary>
         public static string GetAssetsBundlesPath(string name)
         {
-            string path = string.Empty;
-            path = "jar:file://" + Application.dataPath + "!/assets/Android/" + name;
-            return path;
+            return "jar:file://" + Application.dataPath + "!/assets/Android/" + name;
         }
     }
 }
