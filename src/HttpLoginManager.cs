@@ -36,9 +36,9 @@ public class HttpLoginManager : HttpBaseManager
 			IEnumerator ie = HttpNetUtils.Instance.AnsyGetRequest(url, null, (result) => {
 				var responseS2C = JsonToObject<ResponseS2C<long>>(result);
 				//获取收到响应时的本地时间
-				System.DateTime localSendRequestTime = System.DateTime.Now;
+				System.DateTime localResponseTime = System.DateTime.Now;
 				if (responseS2C.GetErrorCode() == 0) {
-					ServerTimeManager.Instance.InitServerTime(localSendRequestTime,responseS2C.result);
+					ServerTimeManager.Instance.InitServerTime(localResponseTime,responseS2C.result);
 					successCallBack(responseS2C.result);
 				} else {
 					HandleFailCallBack(responseS2C.GetErrorCode(), responseS2C.GetErrorMsg(), failCallBack);
