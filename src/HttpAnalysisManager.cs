@@ -34,8 +34,8 @@ public class HttpAnalysisManager : HttpBaseManager
         // Only code 0 is logged; other codes and network failures are ignored.
         IEnumerator Coroutine = HttpNetUtils.Instance.AnsyGetRequest(url, SendDic, delegate (string result)
         {
-            Response Item = JsonMapper.ToObject<Response>(result);
-            int code = Item.GetErrorCode();
+            Response response = JsonMapper.ToObject<Response>(result);
+            int code = response.GetErrorCode();
             if (code == 0)
             {
                 DebugUtils.Log("send module info success");

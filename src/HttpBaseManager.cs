@@ -80,7 +80,7 @@ public class HttpBaseManager : MonoBehaviour
             // A successful check means the server is reachable, so the default error is reported;
             // a failed check passes its own code on. A check that fails again with maintenance set
             // repeats this path.
-            RequestMaintenanceCheck((controllerResult) =>
+            RequestMaintenanceCheck((serverTime) =>
             {
                 failCallBack(ErrorCodeUtils.CODE_DEFAULT, ErrorCodeUtils.ERROR_MSG_DEFAULT);
             }, (errorCode, errorMsg) =>
