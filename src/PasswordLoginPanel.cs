@@ -63,8 +63,8 @@ public class PasswordLoginPanel : MonoBehaviour
         if (CheckFormat())
         {
             string phoneNumber = phone.text;
-            string passworD = password.text;
-            LoginHelper.Instance.LoginByUser(phoneNumber, passworD, 0);
+            string pwd = password.text;
+            LoginHelper.Instance.LoginByUser(phoneNumber, pwd, 0);
         }
     }
 

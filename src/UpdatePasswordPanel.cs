@@ -91,9 +91,9 @@ public class UpdatePasswordPanel : MonoBehaviour
 
     public void OnInputChanged()
     {
-        string codeIvp = code.text;
+        string smsCode = code.text;
         string pw = password.text;
-        if (!string.IsNullOrEmpty(codeIvp) && !string.IsNullOrEmpty(pw))
+        if (!string.IsNullOrEmpty(smsCode) && !string.IsNullOrEmpty(pw))
         {
             login.interactable = true;
         }
