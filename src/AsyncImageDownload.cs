@@ -455,8 +455,8 @@ public class AsyncImageDownload : MonoBehaviour
     IEnumerator LoadLocalImageIEnumerator(string tag, string key, string fileName, string filePath, Image image, OnDownloadImageSuccess SuccessCallBack = null, OnDownloadImageFail FailCallBack = null)
     {
         DebugUtils.Log("load local img by tag: " + tag + "filePath: "+ filePath);
-        string filepath = "file:///" + filePath;
-        WWW www = new WWW(filepath);
+        string fileUrl = "file:///" + filePath;
+        WWW www = new WWW(fileUrl);
         yield return www;
         Texture2D texture = www.texture;
 
@@ -479,8 +479,8 @@ public class AsyncImageDownload : MonoBehaviour
     IEnumerator LoadLocalImageIEnumerator(string tag, string key, string fileName, string filePath, RawImage image, OnDownloadImageSuccess SuccessCallBack = null, OnDownloadImageFail FailCallBack = null)
     {
         DebugUtils.Log("load local img by tag: " + tag + "filePath: "+ filePath);
-        string filepath = "file:///" + filePath;
-        WWW www = new WWW(filepath);
+        string fileUrl = "file:///" + filePath;
+        WWW www = new WWW(fileUrl);
         yield return www;
         Texture2D texture = www.texture;
 
