@@ -51,8 +51,8 @@ public class BindBossView : BaseView
     {
         if (isRegister)
         {
-            string code = phone.text;
-            if (string.IsNullOrEmpty(code))
+            string bindPhone = phone.text;
+            if (string.IsNullOrEmpty(bindPhone))
             {
                 buttonText.text = "没有邀请人，我是自己下载的";
             }
