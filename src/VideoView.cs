@@ -8,9 +8,9 @@ public class VideoView : BaseView
     public class VideoContext : BaseContext
     {
         public MediaEntity.VideoInfo videoInfo;
-        public VideoContext(MediaEntity.VideoInfo temp) : base(UIType.VideoView)
+        public VideoContext(MediaEntity.VideoInfo info) : base(UIType.VideoView)
         {
-            videoInfo = temp;
+            videoInfo = info;
         }
     }
 
