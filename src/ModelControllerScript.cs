@@ -318,7 +318,7 @@ public class ModelControllerScript : GameStateManager
             case 17:
                 initAnimation(phase);
                 break;
-            case 88:
+            case (int)GSessionPhase.GS_WAIT:
                 DoAnimationStopExtra();
                 break;
             case 18:
@@ -441,7 +441,7 @@ public class ModelControllerScript : GameStateManager
                         HandleAction(1);
                 }
                 break;
-            case 88:
+            case (int)GSessionPhase.GS_WAIT:
                 // The idle count only runs when 88 was entered from phase 1.
                 if (FrGetPreviousPhase() == 1)
                 {
@@ -485,7 +485,7 @@ public class ModelControllerScript : GameStateManager
             case 1:
                 // The collider is on only while waiting in 88 after the basic pose. Any other exit
                 // resets the pose and turns the collider off.
-                if (FrGetNextPhase() != 88)
+                if (FrGetNextPhase() != (int)GSessionPhase.GS_WAIT)
                 {
                     GetCurModel().InitModelRotation();
                     EnableModelColider(false, 0f);
@@ -516,7 +516,7 @@ public class ModelControllerScript : GameStateManager
             case 16:
             case 17:
                 break;
-            case 88:
+            case (int)GSessionPhase.GS_WAIT:
                 if (FrGetPreviousPhase() == 14)
                     RotateCamera(13);
                 else if (FrGetPreviousPhase() == 13)
@@ -606,7 +606,7 @@ public class ModelControllerScript : GameStateManager
                 readyAction = 1;
             }
             else
-                FrGoToPhase(88);
+                FrGoToPhase((int)GSessionPhase.GS_WAIT);
         }
         else
             renwuCamera.orthographicSize += 1 * Time.deltaTime;
@@ -693,7 +693,7 @@ public class ModelControllerScript : GameStateManager
                 // Go idle only when the pose is frozen and the zoom has finished.
                 if (renwuCamera.orthographicSize == (needChange ? actionBase2.camera_size : GameConfig.CAMERA_SIZE_ZHANSHI))
                 {
-                    FrGoToPhase(88);
+                    FrGoToPhase((int)GSessionPhase.GS_WAIT);
                 }
             }
         }
