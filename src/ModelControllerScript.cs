@@ -53,7 +53,7 @@ public class ModelControllerScript : GameStateManager
     /// reached after about 40 seconds. It resets on every initAnimation and on leaving phases 18 to
     /// 20.
     /// </summary>
-    private float daiji_2 = 0f;
+    private float daijiTimer = 0f;
 
     protected GlobalInfo.ModelType curModelType = GlobalInfo.ModelType.MAN;
     private ModelForward curModelForward = ModelForward.FRONT;
@@ -448,8 +448,8 @@ public class ModelControllerScript : GameStateManager
                     if (!allowDaiJi)
                         return;
 
-                    if (daiji_2 < 60)
-                        daiji_2 += Time.deltaTime * 1.5f;
+                    if (daijiTimer < 60)
+                        daijiTimer += Time.deltaTime * 1.5f;
                     else
                     {
                         // Random.Range with int arguments excludes the upper bound, so this is 0
@@ -526,7 +526,7 @@ public class ModelControllerScript : GameStateManager
             case 19:
             case 20:
                 // The next idle animation then waits the full period again.
-                daiji_2 = 0f;
+                daijiTimer = 0f;
                 break;
             case 21:
             case 23:
@@ -614,7 +614,7 @@ public class ModelControllerScript : GameStateManager
 
     private void initAnimation(int actionType)
     {
-        daiji_2 = 0f;
+        daijiTimer = 0f;
         var actionVo = PXSingleton<ActionBaseManager>.Instance.GetItem(actionType);
         Vector3 pos = new Vector3();
 
