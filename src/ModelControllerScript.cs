@@ -173,10 +173,10 @@ public class ModelControllerScript : GameStateManager
     /// <summary>
     /// 允许待机
     /// </summary>
-    /// <param name="temp"></param>
-    public void AllowDaiJi(bool temp)
+    /// <param name="allow"></param>
+    public void AllowDaiJi(bool allow)
     {
-        allowDaiJi = temp;
+        allowDaiJi = allow;
     }
 
     #region AR函数
