@@ -307,10 +307,10 @@ public class ModelController : ModelControllerScript {
 
     // 去除当前点
     public void HideCurPoints () {
-        foreach (PointData id in currentShowPoint) {
+        foreach (PointData point in currentShowPoint) {
             // Points are looked up by GameObject.Find on the point id, so the point object's name
             // must equal its id. Find returns only active objects.
-            GameObject go = GameObject.Find (id.id);
+            GameObject go = GameObject.Find (point.id);
 
             if (go == null)
                 continue;
