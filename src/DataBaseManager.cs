@@ -350,40 +350,40 @@ public sealed class DataBaseManager
     string noQuestionPoints = ",Zrenzhong01,Ltaiyang01,Llanwei01";
 
     /// <summary>
-    /// obj and type are parallel arrays, and type[i] picks the field for obj[i]: 0 schoolId, 1
+    /// values and columns are parallel arrays, and columns[i] picks the field for values[i]: 0 schoolId, 1
     /// type, 2 score, 3 levelId, 4 picture, 5 name, 6 rank. Other codes are ignored. Int fields
-    /// need a boxed int, or the cast throws. obj must be at least as long as type. For example,
-    /// type {2,6} with obj {80,3} sets score 80 and rank 3.
+    /// need a boxed int, or the cast throws. values must be at least as long as columns. For example,
+    /// columns {2,6} with values {80,3} sets score 80 and rank 3.
     /// </summary>
-    public void UpdateExamUserRecord(object[] obj, int[] type)
+    public void UpdateExamUserRecord(object[] values, int[] columns)
 
     {
 
-        for (int i = 0; i < type.Length; i++)
+        for (int i = 0; i < columns.Length; i++)
         {
-            switch (type[i])
+            switch (columns[i])
             {
 
                 case 0:
-                    UserRecord.schoolId = (int)obj[i];
+                    UserRecord.schoolId = (int)values[i];
                     break;
                 case 1:
-                    UserRecord.type = (int)obj[i];
+                    UserRecord.type = (int)values[i];
                     break;
                 case 2:
-                    UserRecord.score = (int)obj[i];
+                    UserRecord.score = (int)values[i];
                     break;
                 case 3:
-                    UserRecord.levelId = (int)obj[i];
+                    UserRecord.levelId = (int)values[i];
                     break;
                 case 4:
-                    UserRecord.picture = (string)obj[i];
+                    UserRecord.picture = (string)values[i];
                     break;
                 case 5:
-                    UserRecord.name = (string)obj[i];
+                    UserRecord.name = (string)values[i];
                     break;
                 case 6:
-                    UserRecord.rank = (int)obj[i];
+                    UserRecord.rank = (int)values[i];
                     break;
                 default:
                     break;
