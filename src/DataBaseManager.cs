@@ -9,7 +9,7 @@ public sealed class DataBaseManager
 {
     //volatile 这个关键子作用是，防止编译器过度优化，及指令重排
     private static volatile DataBaseManager instance;
-    private static readonly object obj = new object();
+    private static readonly object syncRoot = new object();
 
     public const string questionVersion = "exam_Point_Version";
     public const string answerVersion = "exam_Answer_Version";
@@ -152,7 +152,7 @@ public sealed class DataBaseManager
         {
             if (instance==null)
             {
-            lock (obj)
+            lock (syncRoot)
             {
                 if (instance == null)
                 instance = new DataBaseManager();
