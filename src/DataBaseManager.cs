@@ -546,10 +546,10 @@ public sealed class DataBaseManager
                 }
                 else
                 {
-                    int a = StrangePoint.Find(o => o == examAllPoint[i].id);
-                    if (a >= 0)
+                    int strangeId = StrangePoint.Find(o => o == examAllPoint[i].id);
+                    if (strangeId >= 0)
                     {
-                        StrangePoint.Remove(a);
+                        StrangePoint.Remove(strangeId);
                     }
                     else
                     {
