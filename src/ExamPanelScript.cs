@@ -107,7 +107,7 @@ public class ExamPanelScript : MonoBehaviour
     void ClickDiceBtn()
     {
         // Ignored outside phase 88, the same gate the quiz screens use.
-        if (mainUIView.GetModelControl().FrGetCurrentPhase() != 88)
+        if (mainUIView.GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
         {
             return;
         }

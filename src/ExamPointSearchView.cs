@@ -43,7 +43,7 @@ public class ExamPointSearchView : BaseView
     // 点击开始 事件
     public void OnClickStartQuesBtn()
     {
-        if (GetModelControl().FrGetCurrentPhase() != 88)
+        if (GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
         {
             return;
         }
@@ -64,7 +64,7 @@ public class ExamPointSearchView : BaseView
     // 点击返回按钮 事件
     public override void OnClickReturnBtn()
     {
-        if (GetModelControl().FrGetCurrentPhase() != 88)
+        if (GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
         {
             return;
         }

@@ -161,7 +161,7 @@ public class ExamQuesView : BaseView
     // 提交答题按钮事件
     public void SubmitOnClick()
     {
-        if (GetModelControl().FrGetCurrentPhase() != 88)
+        if (GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
         {
             return;
         }

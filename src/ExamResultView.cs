@@ -111,9 +111,9 @@ public class ExamResultView : BaseView
 
     public void OnClickRestBtn()
     {
-        // Retake acts only while the model's current phase is 0x58. In any other phase the click
+        // Retake acts only while the model's current phase is GS_WAIT. In any other phase the click
         // does nothing.
-        if (GetModelControl().FrGetCurrentPhase() == 0x58)
+        if (GetModelControl().FrGetCurrentPhase() == (int)GSessionPhase.GS_WAIT)
         {
             GetModelControl().InitAction();
             if (type == UIType.MeridianSearchView)
