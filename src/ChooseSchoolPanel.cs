@@ -23,8 +23,7 @@ public class ChooseSchoolPanel : MonoBehaviour
         Show();
         schoolId = temp;
         var info = PXSingleton<ExamSchoolManager>.Instance.GetItem(schoolId);
-        string School = info.schoolName;
-        schoolName.text = School;
+        schoolName.text = info.schoolName;
     }
 
     public void Hide()

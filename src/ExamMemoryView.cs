@@ -271,8 +271,7 @@ public class ExamMemoryView : BaseView
                 UILoading.Hide();
                 if (result != null)
                 {
-                    int total = result.total;
-                    SetTotalNum(total);
+                    SetTotalNum(result.total);
 
                     // A first page clears old rows and re-enables load-more. Later pages append.
                     if (isFirst)

@@ -168,7 +168,7 @@ public class ExamQuesView : BaseView
         //转换为需要的结构
         PostChangeStruct();
         //转Json
-        string postJson = JsonMapper.ToJson(postQuesInfoList).ToString();
+        string postJson = JsonMapper.ToJson(postQuesInfoList);
         postJson = System.Text.RegularExpressions.Regex.Replace(postJson, @"(?<=(?<!\\)(?:\\\\)*)\\u([0-9A-F]{4})", m => ((char)System.Convert.ToInt32(m.Groups[1].Value, 16)).ToString());
         UILoading.Show();
 
