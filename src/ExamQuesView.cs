@@ -100,10 +100,10 @@ public class ExamQuesView : BaseView
             return;
         }
 
-        List<int> sectionBelong = TableHelp.GetIntArray(strQues);
-        for (int i = 0; i < sectionBelong.Count; i++)
+        List<int> quesIds = TableHelp.GetIntArray(strQues);
+        for (int i = 0; i < quesIds.Count; i++)
         {
-            AddQuestionList(sectionBelong[i]);
+            AddQuestionList(quesIds[i]);
         }
         if (QuestionList.Count == 0)
         {

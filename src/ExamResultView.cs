@@ -169,14 +169,14 @@ public class ExamResultView : BaseView
     {
         // pointData must be non-null. Its question list gives the total, except when fromType is
         // 3, where the random-quiz count is used instead.
-        List<string> depictList = TableHelp.GetStringArray(PXSingleton<ExamPointManager>.Instance.GetItem(pointData.idindex).pointQues);
+        List<string> quesIds = TableHelp.GetStringArray(PXSingleton<ExamPointManager>.Instance.GetItem(pointData.idindex).pointQues);
         if (fromType == 3)
         {
             allCount = DataBaseManager.Instance.RandomAllCount;
         }
         else
         {
-            allCount = depictList.Count;
+            allCount = quesIds.Count;
         }
         
         // For example, 7 right out of 10 renders "答对题目 7/10" with the 7 highlighted.
