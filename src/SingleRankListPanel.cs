@@ -19,7 +19,7 @@ public class SingleRankListPanel : MonoBehaviour
     /// <summary>
     /// Rows requested per page.
     /// </summary>
-    private int pageNum = 20;
+    private int pageSize = 20;
     /// <summary>
     /// Last page that was loaded; the next load-more asks for this plus one.
     /// </summary>
@@ -134,7 +134,7 @@ public class SingleRankListPanel : MonoBehaviour
         var page = isFirst ? 1 : currentPage + 1;
         HttpExamManager.Instance.GetPersonRankList(
             page,
-            pageNum,
+            pageSize,
             (result =>
             {
                 UILoading.Hide();
