@@ -116,39 +116,39 @@ public class SchoolPanel : MonoBehaviour
         }
     }
 
-    private void UpdateOrAddSchool(ExamEntity.ExamSchool Info)
+    private void UpdateOrAddSchool(ExamEntity.ExamSchool school)
     {
         // The first school always starts a group. Later schools join the group with the same
         // nameFirstEn or start a new one.
         if (schoolList.Count <= 0)
         {
             SchoolInfo info = new SchoolInfo();
-            info.type = Info.nameFirstEn;
-            info.List.Add(Info);
+            info.type = school.nameFirstEn;
+            info.List.Add(school);
             schoolList.Add(info);
         }
         else
         {
-            SchoolInfo info = schoolList.Find(o => o.type == Info.nameFirstEn);
+            SchoolInfo info = schoolList.Find(o => o.type == school.nameFirstEn);
             if (info != null)
             {
-                ExamEntity.ExamSchool examSchool = info.List.Find(o => o.id == Info.id);
+                ExamEntity.ExamSchool examSchool = info.List.Find(o => o.id == school.id);
                 // A school whose id is already in the group is not added again.
                 if (examSchool != null)
                 {
-                    info.type = Info.nameFirstEn;
-                    examSchool.id = Info.id;
+                    info.type = school.nameFirstEn;
+                    examSchool.id = school.id;
                 }
                 else
                 {
-                    info.List.Add(Info);
+                    info.List.Add(school);
                 }
             }
             else
             {
                 SchoolInfo schoolInfo = new SchoolInfo();
-                schoolInfo.type = Info.nameFirstEn;
-                schoolInfo.List.Add(Info);
+                schoolInfo.type = school.nameFirstEn;
+                schoolInfo.List.Add(school);
                 schoolList.Add(schoolInfo);
             }
         }
