@@ -52,7 +52,7 @@ public class ModelQuesPartView : QuesPartView
                 {
                     // Clicks count only while the model control reports phase 88; Update gates the
                     // OK button on the same value.
-                    if (examQuesView.GetModelControl().FrGetCurrentPhase() != 88)
+                    if (examQuesView.GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
                     {
                         return;
                     }
@@ -91,7 +91,7 @@ public class ModelQuesPartView : QuesPartView
         // disabled otherwise.
         if (hasChoosed)
         {
-            if(examQuesView.GetModelControl().FrGetCurrentPhase() != 88)
+            if(examQuesView.GetModelControl().FrGetCurrentPhase() != (int)GSessionPhase.GS_WAIT)
             {
                 if (okBtn.interactable)
                 {
