@@ -11,7 +11,7 @@ public class InquiryHelper
     /// The constitution inquiry asks the question set of this id (the preliminary question of
     /// this id starts it too).
     /// </summary>
-    private const int TIZHI_ID = 144;
+    public const int TIZHI_ID = 144;
 
     public static void StartTzInquiry()
     {

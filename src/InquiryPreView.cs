@@ -109,7 +109,7 @@ public class InquiryPreView : BaseView
         // is treated as an illness id.
         ContextManager.Instance.Pop(false);
         DebugUtils.Log("选择：" + currentItem);
-        if(preQuestions[currentItem].id == 144)
+        if(preQuestions[currentItem].id == InquiryHelper.TIZHI_ID)
         {
             InquiryHelper.StartTzInquiry();
         }
