@@ -45,13 +45,13 @@ public class DataItemScript : MonoBehaviour
             // Integer division truncates to whole seconds, so elapsed time moves in steps of one.
             long new_s = ServerTimeManager.Instance.GetNowTime() / 1000;
 
-            long tem_s = new_s - time_new;
+            long elapsed = new_s - time_new;
             // Whole seconds are compared exactly with timeMax. For timeMax 2 the snap fires only
             // while two full seconds, but not three, have passed since Show.
-            if (tem_s == this.timeMax)
+            if (elapsed == this.timeMax)
             {
                 blue.fillAmount = 1f;
-                curProgressValue = 100;
+                curProgressValue = progressValue;
             }
             else
             {
@@ -75,7 +75,7 @@ public class DataItemScript : MonoBehaviour
                 }
                 blue.fillAmount = curProgressValue / 100f;
             }
-            if (curProgressValue == 100)
+            if (curProgressValue == progressValue)
             {
                 isShow = false;
             }
