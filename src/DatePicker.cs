@@ -41,7 +41,7 @@ public class DatePicker : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndD
 	}
 	
 	private GameObject SpawnItem(float real_i){
-		GameObject obj = GameObject.Instantiate (_itemObj) as GameObject;
+		GameObject obj = GameObject.Instantiate (_itemObj);
 		obj.SetActive (true);
 		obj.transform.SetParent (_itemParent);
 		obj.transform.localScale = new Vector3 (1, 1, 1);
@@ -104,11 +104,11 @@ public class DatePicker : MonoBehaviour , IBeginDragHandler, IDragHandler, IEndD
 		}
 	}
 	
-	public bool IsInSize(int currentPos, string[] max){
+	public bool IsInSize(int currentPos, string[] data){
 		if (currentPos < 0) {
 			return false;
 		}
-		if (currentPos < max.Length) {
+		if (currentPos < data.Length) {
 			return true;
 		}
 		return false;

@@ -76,11 +76,11 @@ public class PickerNewView : MonoBehaviour
 		// The server time is in milliseconds. Only whole seconds are added to the local epoch.
 		DateTime dt1 = dt.AddSeconds(nowTimeStamp / 1000);
 		// The list covers every year from 1900 to the current year. For 2024 that is 125 years.
-		int year = dt1.Year - 1900 + 1;
+		int yearCount = dt1.Year - 1900 + 1;
 		List<string> years = new List<string>();
 		years.Add(string.Empty);
 		years.Add(string.Empty);
-		for (int i = 0; i < year; i++)
+		for (int i = 0; i < yearCount; i++)
 		{
 			years.Add((1900 + i) + string.Empty);
 		}
@@ -137,8 +137,8 @@ public class PickerNewView : MonoBehaviour
 		}
 		// The hour part is an index into shicheng, where 0 means unknown. Year, month and day are
 		// sent as their displayed text.
-		string today = one_Picker.selectName + "-" + two_Picker.selectName + "-" + three_Picker.selectName + "-" + (four_Picker.selectPos - 2);
-		yiInquiryView.ModifyAge (today);
+		string birthday = one_Picker.selectName + "-" + two_Picker.selectName + "-" + three_Picker.selectName + "-" + (four_Picker.selectPos - 2);
+		yiInquiryView.ModifyAge (birthday);
 		yiInquiryView.sexType = sexType;
 		this.gameObject.SetActive (false);
 	}

@@ -49,16 +49,16 @@ public class PickerView : MonoBehaviour {
 
         // One entry per year from 1900 to the current year inclusive, e.g. 2024 gives 125 entries,
         // so index = year − 1900.
-        int year = dt.Year - 1900 + 1;
-        string[] pickA1 = new string[year];
-		for (int i = 0; i < year; i++)
+        int yearCount = dt.Year - 1900 + 1;
+        string[] years = new string[yearCount];
+		for (int i = 0; i < yearCount; i++)
 		{
-            pickA1[i] = (1900 + i).ToString() + string.Empty; 
+            years[i] = (1900 + i).ToString() + string.Empty; 
 		}
-        string[] pickA2 = new string[12];
+        string[] months = new string[12];
         for (int i = 0; i < 12; i++)
         {
-            pickA2[i] = (i + 1).ToString() + string.Empty;
+            months[i] = (i + 1).ToString() + string.Empty;
         }
         for(int i = 0;i < 31;i++)
         {
@@ -92,33 +92,33 @@ public class PickerView : MonoBehaviour {
 		}
         // The day count follows the preselected month only; the year is not considered.
         int month = two_select + 1;
-        string[] pickA3 = null;
+        string[] days = null;
         if(month == 2)
 		{
-            pickA3 = day_29;
+            days = day_29;
 		}
         else if(month == 4 || month == 6 || month == 9 || month == 11)
 		{
-            pickA3 = day_30;
+            days = day_30;
 		}
         else
 		{
-            pickA3 = day_31;
+            days = day_31;
 		}
 
         DatePickerGroup.PickerData dp1 = new DatePickerGroup.PickerData();
         dp1.selectPos = one_select;
-        dp1.pickerData = pickA1;
+        dp1.pickerData = years;
         pickerData.Add(dp1);
 
         dp1 = new DatePickerGroup.PickerData();
         dp1.selectPos = two_select;
-        dp1.pickerData = pickA2;
+        dp1.pickerData = months;
         pickerData.Add(dp1);
 
         dp1 = new DatePickerGroup.PickerData();
         dp1.selectPos = three_select;
-        dp1.pickerData = pickA3;
+        dp1.pickerData = days;
         pickerData.Add(dp1);
 
         Debug.Log("one_select : " + one_select);
@@ -281,21 +281,21 @@ public class PickerView : MonoBehaviour {
             {
                 three_select = 0;
                 pickGroup.pickerDc[2].selectPos = 0;
-                string[] pickA33 = null;
+                string[] days = null;
                 int month = pickGroup.pickerDc[1].selectPos+1;
                 if (month == 2)
                 {
-                    pickA33 = day_29;
+                    days = day_29;
                 }
                 else if (month == 4 || month == 6 || month == 9 || month == 11)
                 {
-                    pickA33 = day_30;
+                    days = day_30;
                 }
                 else
                 {
-                    pickA33 = day_31;
+                    days = day_31;
                 }
-                pickGroup.RefreshItems(2, pickA33, 0);
+                pickGroup.RefreshItems(2, days, 0);
                 two_select = pickGroup.pickerDc[1].selectPos;
             }
         }
