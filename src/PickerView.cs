@@ -106,31 +106,31 @@ public class PickerView : MonoBehaviour {
             days = day_31;
 		}
 
-        DatePickerGroup.PickerData dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = one_select;
-        dp1.pickerData = years;
-        pickerData.Add(dp1);
+        DatePickerGroup.PickerData column = new DatePickerGroup.PickerData();
+        column.selectPos = one_select;
+        column.pickerData = years;
+        pickerData.Add(column);
 
-        dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = two_select;
-        dp1.pickerData = months;
-        pickerData.Add(dp1);
+        column = new DatePickerGroup.PickerData();
+        column.selectPos = two_select;
+        column.pickerData = months;
+        pickerData.Add(column);
 
-        dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = three_select;
-        dp1.pickerData = days;
-        pickerData.Add(dp1);
+        column = new DatePickerGroup.PickerData();
+        column.selectPos = three_select;
+        column.pickerData = days;
+        pickerData.Add(column);
 
         Debug.Log("one_select : " + one_select);
         Debug.Log("two_select : " + two_select);
         Debug.Log("three_select : " + three_select);
         if (needTime)
         {
-            dp1 = new DatePickerGroup.PickerData();
+            column = new DatePickerGroup.PickerData();
             // four_select is never changed here, so the hour wheel opens at its first entry.
-            dp1.selectPos = four_select;
-            dp1.pickerData = shicheng;
-            pickerData.Add(dp1);
+            column.selectPos = four_select;
+            column.pickerData = shicheng;
+            pickerData.Add(column);
         }
 
         ShowPicker(pickerData);
@@ -155,20 +155,20 @@ public class PickerView : MonoBehaviour {
         CityEntity.CityInfo ci = AllCityList[one_select];
         string[] cityArray = ci.GetCityArray();
         string[] areaArray = ci.city[two_select].area.ToArray();
-        DatePickerGroup.PickerData dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = one_select;
-        dp1.pickerData = provinceArray;
-        pickerData.Add(dp1);
+        DatePickerGroup.PickerData column = new DatePickerGroup.PickerData();
+        column.selectPos = one_select;
+        column.pickerData = provinceArray;
+        pickerData.Add(column);
 
-        dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = two_select;
-        dp1.pickerData = cityArray;
-        pickerData.Add(dp1);
+        column = new DatePickerGroup.PickerData();
+        column.selectPos = two_select;
+        column.pickerData = cityArray;
+        pickerData.Add(column);
 
-        dp1 = new DatePickerGroup.PickerData();
-        dp1.selectPos = three_select;
-        dp1.pickerData = areaArray;
-        pickerData.Add(dp1);
+        column = new DatePickerGroup.PickerData();
+        column.selectPos = three_select;
+        column.pickerData = areaArray;
+        pickerData.Add(column);
         ShowPicker(pickerData);
     }
 
