@@ -24,23 +24,23 @@ public class ChooseResultView : MonoBehaviour
         right.SetActive(false);
         error.SetActive(true);
 
-        string MinAns = string.Empty;
-        string selfAns = string.Empty;
+        string selectedLetters = string.Empty;
+        string rightLetters = string.Empty;
         // Sorting makes the display follow letter order, e.g. a selection {2, 0} shows "AC". Right
         // answers are shown in their stored order.
         selectAnsList = selectAnsList.OrderBy(o => o).ToList();//选择的答案排序
         for (int i = 0; i < selectAnsList.Count; i++)
         {
             // Adding 65 maps an index to an uppercase letter: 0 → 'A', 1 → 'B'.
-            MinAns += (char)(selectAnsList[i] + 65);
+            selectedLetters += (char)(selectAnsList[i] + 65);
         }
-        minAns.text = "我的答案：" + MinAns;
+        minAns.text = "我的答案：" + selectedLetters;
 
         for (int i = 0; i < Info.RightAnswer.Count; i++)
         {
-            selfAns += (char)(Info.RightAnswer[i] + 65);
+            rightLetters += (char)(Info.RightAnswer[i] + 65);
         }
-        rightAns.text = "正确答案：" + selfAns;
+        rightAns.text = "正确答案：" + rightLetters;
     }
 
     public void Init()
