@@ -140,14 +140,14 @@ public class ChildFaceAnalysePanel : MonoBehaviour
             (() =>
             {
                 var sprite = face.sprite;
-                float height = sprite.rect.width;
+                float spriteWidth = sprite.rect.width;
 
                 RectTransform rect = face.gameObject.GetComponent<RectTransform>();
-                float newheight = rect.rect.width;
+                float shownWidth = rect.rect.width;
 
                 // Ratio of the on-screen width to the sprite width; e.g. a sprite 1080 wide shown
                 // 540 wide gives 0.5.
-                zoom_scale = newheight / height;
+                zoom_scale = shownWidth / spriteWidth;
                 DebugUtils.Log("zoom_scale : " + zoom_scale);
 				
 				RequestDetectFace();
