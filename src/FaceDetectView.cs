@@ -113,8 +113,8 @@ public class FaceDetectView : BaseView
                 // faceDetectUtils.InitData.
                 var w = sprite.rect.width;
                 var rect = face.gameObject.GetComponent<RectTransform>();
-                var temp = rect.rect.width;
-                zoom_scale = temp / w;
+                var shownWidth = rect.rect.width;
+                zoom_scale = shownWidth / w;
                 DebugUtils.Log("zoom_scale : " + zoom_scale);
                 // Detection is requested only after the image has loaded, so zoom_scale is set
                 // before any result is drawn.
@@ -255,7 +255,7 @@ public class FaceDetectView : BaseView
         facedetect_bg.gameObject.SetActive(false);
         // The countdown restarts here but its time is not reset. Only Rest sets it back to 6.
         isCountDown = true;
-        StartCoroutine(CountDown1());
+        StartCoroutine(CountDown());
     }
 
     /// <summary>
@@ -314,16 +314,16 @@ public class FaceDetectView : BaseView
         }
 
 
-        GameObject item1 = GameObject.Instantiate(data_item_temp);
-        item1.transform.SetParent(data_content.transform);
-        item1.transform.SetAsFirstSibling();
-        item1.transform.localScale = Vector3.zero;
-        item1.transform.localPosition = Vector3.zero;
-        item1.SetActive(true);
+        GameObject newItem = GameObject.Instantiate(data_item_temp);
+        newItem.transform.SetParent(data_content.transform);
+        newItem.transform.SetAsFirstSibling();
+        newItem.transform.localScale = Vector3.zero;
+        newItem.transform.localPosition = Vector3.zero;
+        newItem.SetActive(true);
 
-        DataItemScript itemScript = item1.GetComponent<DataItemScript>();
+        DataItemScript itemScript = newItem.GetComponent<DataItemScript>();
         itemScript.SetItemData(type, isFemale, itemList.Count);
-        item1.transform.DOScale(1f, 0.5f);
+        newItem.transform.DOScale(1f, 0.5f);
         // The item joins itemList only 0.5 s later, so its index is the count at creation.
         StartCoroutine(addDataItem(itemScript));
 
@@ -365,11 +365,11 @@ public class FaceDetectView : BaseView
         tex.Apply();
         // The bytes are PNG-encoded. The file name HeadCutImage.jpg is the same one UploadCutImage
         // reads.
-        byte[] info = tex.EncodeToPNG();
+        byte[] pngShot = tex.EncodeToPNG();
         Destroy(faceCut);
         Destroy(tex);
         string photoName = "HeadCutImage.jpg";
-        File.WriteAllBytes(Application.persistentDataPath + "/" + photoName, info);
+        File.WriteAllBytes(Application.persistentDataPath + "/" + photoName, pngShot);
         string photoPath = Application.persistentDataPath + "/" + photoName;
 
         string yunPath = PathUtils.GetImageBucketPath("/face/jmb_mobile/cut/");
@@ -422,7 +422,7 @@ public class FaceDetectView : BaseView
         photoView.OnClickPreTongueBtn();
     }
 
-    IEnumerator CountDown1()
+    IEnumerator CountDown()
     {
         // Ticks once a second. Rest clears isCountDown, which stops the loop at the next tick.
         // Reaching 0 triggers a retry.
