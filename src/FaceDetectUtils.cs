@@ -380,8 +380,8 @@ public class FaceDetectUtils : MonoBehaviour
         tmp.x = x;
         tmp.y = y;
 
-        List<Point> get = PointUtils.GetPointsByKeys(faceDetectData, keys);
-        DrawCustomRect("shen_bottom", get, OrganType.Shen);
+        List<Point> points = PointUtils.GetPointsByKeys(faceDetectData, keys);
+        DrawCustomRect("shen_bottom", points, OrganType.Shen);
     }
 
     private void DrawShenSide(FaceDetectData faceDetectData)
@@ -399,10 +399,10 @@ public class FaceDetectUtils : MonoBehaviour
             keys.Add(left);
             rightKeys.Add(right);
         }
-        List<Point> get = PointUtils.GetPointsByKeys(faceDetectData, keys);
-        List<Point> get2 = PointUtils.GetPointsByKeys(faceDetectData, rightKeys);
-        DrawCustomRect("shen_side_left", get, OrganType.Shen);
-        DrawCustomRect("shen_side_right", get2, OrganType.Shen);
+        List<Point> points = PointUtils.GetPointsByKeys(faceDetectData, keys);
+        List<Point> rightPoints = PointUtils.GetPointsByKeys(faceDetectData, rightKeys);
+        DrawCustomRect("shen_side_left", points, OrganType.Shen);
+        DrawCustomRect("shen_side_right", rightPoints, OrganType.Shen);
     }
 
     private void DrawGan(FaceDetectData faceDetectData)
@@ -420,10 +420,10 @@ public class FaceDetectUtils : MonoBehaviour
         rightKeys.Add(FaceDetectLandMark.RIGHT_EYE_RIGHT_CORNER);
         rightKeys.Add(FaceDetectLandMark.RIGHT_EYEBROW_RIGHT_CORNER);
 
-        List<Point> get = PointUtils.GetPointsByKeys(faceDetectData, keys);
-        List<Point> get2 = PointUtils.GetPointsByKeys(faceDetectData, rightKeys);
-        DrawCustomRect("gan_left", get, OrganType.Gan);
-        DrawCustomRect("gan_right", get2, OrganType.Gan);
+        List<Point> points = PointUtils.GetPointsByKeys(faceDetectData, keys);
+        List<Point> rightPoints = PointUtils.GetPointsByKeys(faceDetectData, rightKeys);
+        DrawCustomRect("gan_left", points, OrganType.Gan);
+        DrawCustomRect("gan_right", rightPoints, OrganType.Gan);
 
         // The middle liver patch is bounded by the top nose points and the two gall bladder cross
         // points, so InitCrossPoint must have run first.
