@@ -15,7 +15,7 @@ public abstract class TongueAnalyseBasePanel : MonoBehaviour
     public GameObject analyseFailPanel;
 
     private int num = 0;
-    public new void Show(string url)
+    public void Show(string url)
     {
         this.gameObject.SetActive(true);
         captureImage = "/tongue/jmb_mobile/original/" + url;
@@ -74,14 +74,14 @@ public abstract class TongueAnalyseBasePanel : MonoBehaviour
     private void RequestDetect()
     {
         string fileType = PathUtils.TongueUpType.ToString();
-        Dictionary<string, object> reqHeader = new Dictionary<string, object>();
-        reqHeader.Add("img", captureImage);
-        reqHeader.Add("cameraType", fileType);
-        reqHeader.Add("udid", NativeScript.GetUDID());
+        Dictionary<string, object> sendDic = new Dictionary<string, object>();
+        sendDic.Add("img", captureImage);
+        sendDic.Add("cameraType", fileType);
+        sendDic.Add("udid", NativeScript.GetUDID());
 
-        RequestExtraInfo(reqHeader);
+        RequestExtraInfo(sendDic);
 
-        HttpClientManager.Instance.RequestTogueUp(reqHeader, delegate (AIEntity.TongueDetect result)
+        HttpClientManager.Instance.RequestTogueUp(sendDic, delegate (AIEntity.TongueDetect result)
         {
             RequestTongueUpExtra(result.id);
             StartCoroutine(RequestDetectTongueSuccess(result));
