@@ -215,40 +215,40 @@ public abstract class QuestionBaseView : BaseView
             itemList.Add(item);
 
             //添加点击事件
-            int tempInt = i;
+            int itemIndex = i;
             bt.onClick.AddListener(delegate ()
             {
                 if (questions[questionNum].isMultipleChoice == 1)
                 {
                     // Multiple choice: each click toggles this id in or out of resultList.
-                    currentItem = tempInt;
-                    int temp = System.Convert.ToInt32(itemList[currentItem].gameObject.name);
-                    if (questions[questionNum].CheckIdExist(temp))
+                    currentItem = itemIndex;
+                    int optionId = System.Convert.ToInt32(itemList[currentItem].gameObject.name);
+                    if (questions[questionNum].CheckIdExist(optionId))
                     {
                         itemList[currentItem].SetChoosed(false);
-                        questions[questionNum].resultList.Remove(temp);
+                        questions[questionNum].resultList.Remove(optionId);
                     }
                     else
                     {
                         itemList[currentItem].SetChoosed(true);
-                        questions[questionNum].resultList.Add(temp);
+                        questions[questionNum].resultList.Add(optionId);
                     }
                 }
                 else
                 {
                     // Single choice: clicking the selected option again does nothing. Otherwise
                     // the highlight moves, and resultList is replaced so it holds exactly one id.
-                    if (currentItem == tempInt)
+                    if (currentItem == itemIndex)
                         return;
                     if (currentItem == -1)
                     {
-                        currentItem = tempInt;
+                        currentItem = itemIndex;
                         itemList[currentItem].SetChoosed(true);
                     }
                     else
                     {
                         itemList[currentItem].SetChoosed(false);
-                        currentItem = tempInt;
+                        currentItem = itemIndex;
                         itemList[currentItem].SetChoosed(true);
                     }
                     questions[questionNum].resultList.Clear();
@@ -394,7 +394,7 @@ public abstract class QuestionBaseView : BaseView
 
         requestInfo.reportExtend = reportExtendTemp;
 
-        string submitJson = LitJson.JsonMapper.ToJson(requestInfo).ToString();
+        string submitJson = LitJson.JsonMapper.ToJson(requestInfo);
         UILoading.Display();
         HttpClientManager.Instance.RequestSubmitResult(submitJson, SuccessSubmit, EarlySubmitFailed);
     }
