@@ -180,10 +180,10 @@ public class RecordUIScript : MonoBehaviour {
         {
             if (App.getInstance().pointDataGroups[i].name.Contains(value))
             {
-                HistoryData pointData = new HistoryData();
-                pointData.type = 3;
-                pointData.pointDataGroup = App.getInstance().pointDataGroups[i];
-                searchList.Add(pointData);
+                HistoryData historyData = new HistoryData();
+                historyData.type = 3;
+                historyData.pointDataGroup = App.getInstance().pointDataGroups[i];
+                searchList.Add(historyData);
             }
         }
         if (s!=null)
@@ -252,10 +252,10 @@ public class RecordUIScript : MonoBehaviour {
         {
             if (App.getInstance().diseaseDatas[i].diseaseName.Equals(value))
             {
-                HistoryData pointData = new HistoryData();
-                pointData.type = 2;
-                pointData.diseaseData = App.getInstance().diseaseDatas[i];
-                searchList.Add(pointData);
+                HistoryData historyData = new HistoryData();
+                historyData.type = 2;
+                historyData.diseaseData = App.getInstance().diseaseDatas[i];
+                searchList.Add(historyData);
             }
         }
         if (searchList.Count > 0)
