@@ -9,7 +9,7 @@ public class ChildMassageView : BaseView
     /// <summary>
     /// Illness ids picked by the index from OnClickChildIllness, so index must be 0 to 4.
     /// </summary>
-    private int[] child = {
+    private int[] childIllnessIds = {
         54,
         56,
         57,
@@ -80,7 +80,7 @@ public class ChildMassageView : BaseView
 
     public void OnClickChildIllness(int index)
     {
-        InquiryHelper.StartChildIllnessInquiry(child[index]);
+        InquiryHelper.StartChildIllnessInquiry(childIllnessIds[index]);
     }
 
     /// <summary>
