@@ -17,8 +17,7 @@ public class FaceDetectData
         // The key must exist in landmark; serializing the entry back to JSON lets JsonMapper map
         // it onto Point.
         string str = landmark[key].ToJson();
-        Point point = JsonMapper.ToObject<Point>(str);
-        return point;
+        return JsonMapper.ToObject<Point>(str);
     }
 
     //获取关键点的长度
