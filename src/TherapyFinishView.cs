@@ -83,7 +83,7 @@ public class TherapyFinishView : BaseView
                      {
                          TherapyEntity.TherapyData nameData = new TherapyEntity.TherapyData();
                          // A turnList entry of 0 is labelled as moxibustion here.
-                         if (therapyInfo.turnList[i] == 0)
+                         if (therapyInfo.turnList[i] == TherapyMachineType.TYPE_AIJIU)
                          {
                              nameData.data_name = "艾灸";
                          }
@@ -150,7 +150,7 @@ public class TherapyFinishView : BaseView
                      for (int i = 0; i < therapyInfo.turnList.Count; i++)
                      {
                          TherapyEntity.TherapyData nameData = new TherapyEntity.TherapyData();
-                         if (therapyInfo.turnList[i] == 0)
+                         if (therapyInfo.turnList[i] == TherapyMachineType.TYPE_AIJIU)
                          {
                              bgEndAj.SetActive(true);
                          }

@@ -119,7 +119,7 @@
          // moxibustion comes first.
          for (int i = 0; i < therapyInfo.turnList.Count; i++)
          {
-             if (therapyInfo.turnList[i] ==0)
+             if (therapyInfo.turnList[i] == TherapyType.TherapyMachineType.TYPE_AIJIU)
              {
                  methods += "艾灸";
                  
