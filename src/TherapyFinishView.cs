@@ -149,7 +149,6 @@ public class TherapyFinishView : BaseView
                      // are switched off here, so the others keep their prefab state.
                      for (int i = 0; i < therapyInfo.turnList.Count; i++)
                      {
-                         TherapyEntity.TherapyData nameData = new TherapyEntity.TherapyData();
                          if (therapyInfo.turnList[i] == TherapyMachineType.TYPE_AIJIU)
                          {
                              bgEndAj.SetActive(true);
