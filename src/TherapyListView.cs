@@ -77,7 +77,7 @@ public class TherapyListView : BaseView
         param.Add("page", PageId);
         param.Add("num", NumPerPage);
         UILoading.Display();
-        HttpClientManager.Instance.RequestHealthResult(param, (HttpBaseManager.SuccessCallBack<List<InquiryEntity.HealthFileInfo>>)delegate (List<InquiryEntity.HealthFileInfo> result)
+        HttpClientManager.Instance.RequestHealthResult(param, delegate (List<InquiryEntity.HealthFileInfo> result)
         {
             UILoading.Hide();
                 if (result != null)
@@ -108,7 +108,7 @@ public class TherapyListView : BaseView
                     listView.SetLoadDataOver(true);
                 }
             },
-            (HttpBaseManager.FailCallBack)delegate (int errorCode, string errorMsg)
+            delegate (int errorCode, string errorMsg)
             {
                 UILoading.Hide();
                 // A failed load-more asks for the same page next time.
