@@ -182,26 +182,26 @@ public class YiInquiryView : BaseView
     /// <summary>
     /// 处理八字数据
     /// </summary>
-    private void HandleBazi(int year, int month, int day, int hour, string bazi_year, string bazi_month, string bazi_day)
+    private void HandleBazi(int yearAngle, int monthAngle, int dayAngle, int hourAngle, string bazi_year, string bazi_month, string bazi_day)
     {
         // The rings start 0.5s apart, and the hour ring gets double time. Only the year ring's
         // callback moves the sequence on, whatever the others are doing.
-        StartCoroutine(RotateCompass(luopan_shizhu, hour, 0, GetChangeTime(hour) * 2, delegate ()
+        StartCoroutine(RotateCompass(luopan_shizhu, hourAngle, 0, GetChangeTime(hourAngle) * 2, delegate ()
         {
             luopan_shizhu.GetComponent<AudioSource>().Stop();
         }, false, RotateMode.FastBeyond360));
 
-        StartCoroutine(RotateCompass(luopan_rizhu, day, 0.5f, GetChangeTime(day), delegate ()
+        StartCoroutine(RotateCompass(luopan_rizhu, dayAngle, 0.5f, GetChangeTime(dayAngle), delegate ()
         {
             luopan_rizhu.GetComponent<AudioSource>().Stop();
         }, false, RotateMode.FastBeyond360));
 
-        StartCoroutine(RotateCompass(luopan_yuezhu, month, 1f, GetChangeTime(month), delegate ()
+        StartCoroutine(RotateCompass(luopan_yuezhu, monthAngle, 1f, GetChangeTime(monthAngle), delegate ()
         {
             luopan_yuezhu.GetComponent<AudioSource>().Stop();
         }, false, RotateMode.FastBeyond360));
 
-        StartCoroutine(RotateCompass(luopan_nianpan, year, 1.5f, GetChangeTime(year), delegate ()
+        StartCoroutine(RotateCompass(luopan_nianpan, yearAngle, 1.5f, GetChangeTime(yearAngle), delegate ()
         {
             Debug.Log("八字转动完毕");
             // Only the first three pillars go into the title; the hour pillar only turns its ring.
