@@ -159,12 +159,12 @@ public class YiDetectResultView : MonoBehaviour
 		AsyncImageDownload.Instance.LoadLocalImage("PIC_INQUIRY_TAG", "HeadPic.jpg", text, roleImg, null, null);
 	}
 
-	private void SetSnop(string shuxiang)
+	private void SetSnop(string wuxing)
 	{
 		// The matching element goes into snop5 with its plain sprite. The other four use the "1"
 		// sprites in the order mu, shui, huo, jin, tu, skipping the match. Any other value leaves
 		// all five sprites unchanged.
-		if (shuxiang.Equals("金"))
+		if (wuxing.Equals("金"))
 		{
 			snop5.sprite = (Resources.Load(jinImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(muImg1, typeof(Sprite)) as Sprite);
@@ -172,7 +172,7 @@ public class YiDetectResultView : MonoBehaviour
 			snop3.sprite = (Resources.Load(huoImg1, typeof(Sprite)) as Sprite);
 			snop4.sprite = (Resources.Load(tuImg1, typeof(Sprite)) as Sprite);
 		}
-		else if (shuxiang.Equals("火"))
+		else if (wuxing.Equals("火"))
 		{
 			snop5.sprite = (Resources.Load(huoImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(muImg1, typeof(Sprite)) as Sprite);
@@ -180,7 +180,7 @@ public class YiDetectResultView : MonoBehaviour
 			snop3.sprite = (Resources.Load(jinImg1, typeof(Sprite)) as Sprite);
 			snop4.sprite = (Resources.Load(tuImg1, typeof(Sprite)) as Sprite);
 		}
-		else if (shuxiang.Equals("水"))
+		else if (wuxing.Equals("水"))
 		{
 			snop5.sprite = (Resources.Load(shuiImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(muImg1, typeof(Sprite)) as Sprite);
@@ -188,7 +188,7 @@ public class YiDetectResultView : MonoBehaviour
 			snop3.sprite = (Resources.Load(jinImg1, typeof(Sprite)) as Sprite);
 			snop4.sprite = (Resources.Load(tuImg1, typeof(Sprite)) as Sprite);
 		}
-		else if (shuxiang.Equals("土"))
+		else if (wuxing.Equals("土"))
 		{
 			snop5.sprite = (Resources.Load(tuImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(muImg1, typeof(Sprite)) as Sprite);
@@ -196,7 +196,7 @@ public class YiDetectResultView : MonoBehaviour
 			snop3.sprite = (Resources.Load(huoImg1, typeof(Sprite)) as Sprite);
 			snop4.sprite = (Resources.Load(jinImg1, typeof(Sprite)) as Sprite);
 		}
-		else if (shuxiang.Equals("木"))
+		else if (wuxing.Equals("木"))
 		{
 			snop5.sprite = (Resources.Load(muImg, typeof(Sprite)) as Sprite);
 			snop1.sprite = (Resources.Load(shuiImg1, typeof(Sprite)) as Sprite);
