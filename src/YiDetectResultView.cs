@@ -124,13 +124,12 @@ public class YiDetectResultView : MonoBehaviour
 				isContentAll = false;
 				// One item per score with a non-empty exception; item names keep the original list
 				// index.
-				GameObject gameObject = Object.Instantiate(itemObj);
-				gameObject.transform.SetParent(itemParent.transform);
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.SetActive(value: true);
-				gameObject.name = "item" + i;
-				OrganDesItemScript component = gameObject.GetComponent<OrganDesItemScript>();
-				component.SetData(scoreList[i]);
+				GameObject item = Object.Instantiate(itemObj);
+				item.transform.SetParent(itemParent.transform);
+				item.transform.localScale = Vector3.one;
+				item.SetActive(value: true);
+				item.name = "item" + i;
+				item.GetComponent<OrganDesItemScript>().SetData(scoreList[i]);
 			}
 		}
 	}
@@ -155,8 +154,8 @@ public class YiDetectResultView : MonoBehaviour
 	public void LoadLocalHeadPic()
 	{
 		// Same file name and path that YiDetectView loads after the photo upload.
-		string text = Application.persistentDataPath + "/HeadPic.jpg";
-		AsyncImageDownload.Instance.LoadLocalImage("PIC_INQUIRY_TAG", "HeadPic.jpg", text, roleImg, null, null);
+		string path = Application.persistentDataPath + "/HeadPic.jpg";
+		AsyncImageDownload.Instance.LoadLocalImage("PIC_INQUIRY_TAG", "HeadPic.jpg", path, roleImg, null, null);
 	}
 
 	private void SetSnop(string wuxing)
