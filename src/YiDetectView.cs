@@ -78,13 +78,11 @@ public class YiDetectView : MonoBehaviour
 
 	public void DownLoadPictureSuccess(string pic_url)
 	{
-		Sprite sprite = face.sprite;
-		float width = sprite.rect.width;
-		RectTransform component = face.gameObject.GetComponent<RectTransform>();
-		float width2 = component.rect.width;
+		float pictureWidth = face.sprite.rect.width;
+		float displayWidth = face.gameObject.GetComponent<RectTransform>().rect.width;
 		// Displayed width over source pixel width, e.g. 600 / 1200 = 0.5; passed to
 		// faceDetectUtils with the face data.
-		zoom_scale = width2 / width;
+		zoom_scale = displayWidth / pictureWidth;
 		DebugUtils.Log("zoom_scale : " + zoom_scale);
 		RequestDetectFace(pic_url);
 	}
