@@ -220,9 +220,8 @@ public class YiDetectView : MonoBehaviour
 
 	public void DetectFail(bool isGlass, bool IsMoreFace = false)
 	{
-		string text = string.Empty;
 		// Glasses take precedence over several faces; otherwise the generic retake text is used.
-		text = ((!isGlass) ? ((!IsMoreFace) ? "分析失败,请重新拍摄" : "监测到多张脸,请重新拍摄") : "请脱下眼镜重新拍摄");
+		string text = ((!isGlass) ? ((!IsMoreFace) ? "分析失败,请重新拍摄" : "监测到多张脸,请重新拍摄") : "请脱下眼镜重新拍摄");
 		UIMsgDialog.Display(UIMsgDialog.Type.Success, text);
 		UIMsgDialog.OnClickCancelAction += Retry;
 	}
