@@ -45,8 +45,7 @@ public class AdvertCarouselItem : MonoBehaviour
         // fresh item.
         if (!string.IsNullOrEmpty(data.img))
         {
-            string img_url = PathUtils.GetImagePath(data.img);
-            this.img_url = img_url;
+            this.img_url = PathUtils.GetImagePath(data.img);
         }
         else
         {
