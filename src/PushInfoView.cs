@@ -237,7 +237,7 @@ public class PushInfoView : BaseView
         UILoading.Display();
         // When every message is loaded and picked, the literal "-1" is sent instead of a JSON id
         // array such as [3,7].
-        string push_ids = this.isLoadOver && this.deleteInfoIdList.Count == this.infoList.Count ? "-1" : LitJson.JsonMapper.ToJson(this.deleteInfoIdList).ToString();
+        string push_ids = this.isLoadOver && this.deleteInfoIdList.Count == this.infoList.Count ? "-1" : LitJson.JsonMapper.ToJson(this.deleteInfoIdList);
         int user_id = UserManager.Instance.userInfo.id;
         HttpClientManager.Instance.deletePushMessages(push_ids, user_id,
             delegate (string result)
